@@ -1,0 +1,19 @@
+namespace MATSDK
+{
+    /// <summary>
+    /// Purchase item record for the MAT iOS bridge; revenue is kept separate from unitPrice times
+    /// quantity.
+    /// </summary>
+    internal struct MATItemIOS
+    {
+        public string name;
+        public double unitPrice;
+        public int quantity;
+        public double revenue;
+        public string attribute1;
+        public string attribute2;
+        public string attribute3;
+        public string attribute4;
+        public string attribute5;
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class OGBackdoorMgr : Singleton<OGBackdoorMgr>
+{
+    private bool isPassed = false;
+    private GameObject m_passwordDialog;
+
+    public void showBackdoor()
+    {
+        if (isPassed)
+        {
+            // display back door
+            GameObject frag = Instantiate(Resources.Load("Prefabs/BackdoorCanvas")) as GameObject;
+        }
+        else
+        {
+            if (m_passwordDialog == null)
+            {
+                m_passwordDialog = Instantiate(Resources.Load("Prefabs/PasswordDialog")) as GameObject;
+            }
+        }
+    }
+
+    public void setPassed(bool pass)
+    {
+        this.isPassed = pass;
+    }
+}

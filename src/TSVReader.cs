@@ -1,0 +1,85 @@
+using UnityEngine;
+using System.Collections;
+
+public class TSVReader : MonoBehaviour
+{
+	/// <summary>
+	/// Lines are key&lt;TAB&gt;value, and a later duplicate key overwrites the earlier one. Other
+	/// column counts, including an empty last line after a trailing newline, are logged and
+	/// skipped.
+	/// </summary>
+	public static Hashtable ParseToDict(string text)
+	{
+		Hashtable dter = new Hashtable();
+		string[] lines = text.Split('\n');
+
+		for (int i=0; i<lines.Length; i++)
+		{
+			string[] splits = lines[i].Split('\t');
+			if (splits.Length == 2)
+			{
+				if (dter.ContainsKey(splits[0]))
+					dter[splits[0]] = splits[1];
+				else
+					dter.Add(splits[0], splits[1]);
+			}
+			else
+			{
+				Debug.LogError("TSVReader :: " + lines[i] + " is invalid.");
+			}
+		}
+		
+		return dter;
+	}
+	
+	public static Hashtable ParseToDictWithType(string text)
+	{
+		Hashtable dter = new Hashtable();
+		string[] lines = text.Split('\n');
+		
+		for (int i=0; i<lines.Length; i++)
+		{
+			string[] splits = lines[i].Split('\t');
+			
+			// Every line needs a third type column. bool, int and float are parsed, anything else
+			// stays a string. Add throws on a duplicate key.
+			string type = splits[2];
+			if (type == "bool")
+			{
+				dter.Add(splits[0], System.Boolean.Parse(splits[1]));
+			}
+			else if (type == "int")
+			{
+				dter.Add(splits[0], int.Parse(splits[1]));
+			}
+			else if (type == "float")
+			{
+				dter.Add(splits[0], float.Parse(splits[1]));
+			}
+			else
+				dter.Add(splits[0], splits[1]);
+		}
+		
+		return dter;
+	}
+	
+	
+	public static string ConvertToTSV(Hashtable dict)
+	{
+		string ret = string.Empty;
+		// Keys must be strings. Output follows Hashtable enumeration order, not insertion order.
+		foreach(string key in dict.Keys)
+		{
+			ret += key + "\t" + dict[key] + "\n";
+		}
+		return ret;
+	}
+	
+	public static void DebugDict(Hashtable dict)
+	{
+		foreach(System.Collections.DictionaryEntry de in dict)
+		{
+			Debug.Log(de.Key + ":" + de.Value);
+		}
+	}
+}
