@@ -62,7 +62,7 @@ public class OAdBannerMgr : Singleton<OAdBannerMgr>
 
 	public bool ShowAdTop()
 	{
-		return ShowAd(OAD_BANNER_POSITION.BOTTOM);
+		return ShowAd(OAD_BANNER_POSITION.TOP);
 	}
 
 	public bool ShowAdBottom()

@@ -36,6 +36,10 @@ public class OFlurryHandler : Singleton<OFlurryHandler>
 	
 	private void InitMgr()
 	{
+		if (!Application.isEditor) {
+			jo = new AndroidJavaObject("com.rentelor.OFlurryHandler.OFlurryHandler");
+		}
+		m_sendOnceEvents = ODBMgr.Instance.getString("ANALYTICS_SEND_ONCE_EVENTS");
 	}
 
 	#endregion // Init

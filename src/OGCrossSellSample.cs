@@ -4,6 +4,7 @@ using UnityEngine.UI;
 public class OGCrossSellSample : MonoBehaviour {
 
     public GameObject underneathBtn;
+    public string m_serverHost = OGConstant.OGServerHostName;
     
     private static int underneathBtnTouchedCount = 0;
 
@@ -14,7 +15,7 @@ public class OGCrossSellSample : MonoBehaviour {
 
         OGCrossSell.Instance.EnableLogging(true);
         OGCrossSell.Instance.Init(OGConstant.Sku,
-                                OGConstant.OGServerHostName,
+                                m_serverHost,
                                 "live",
                                 true);
 

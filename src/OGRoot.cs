@@ -3,6 +3,7 @@ using UnityEngine;
 public class OGRoot : Singleton<OGRoot> {
 
     public static bool enableGameLogs = false;
+    public string m_ogServerHost = OGConstant.OGServerHostName;
 
     private long frameCount = 0;
     private bool isPaused = false;
@@ -57,7 +58,7 @@ public class OGRoot : Singleton<OGRoot> {
         /* Cross Sell Ad Start */
         OGCrossSell.Instance.EnableLogging(false);
         OGCrossSell.Instance.Init(OGConstant.Sku,
-                                    OGConstant.OGServerHostName,
+                                    m_ogServerHost,
                                     "live",
                                     true);
 
@@ -209,7 +210,7 @@ public class OGRoot : Singleton<OGRoot> {
         }
         else
         {
-
+            Game.Resume();
         }
     }
 }

@@ -38,6 +38,7 @@ public class OGeniusRateUs : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
+		m_RateUsStars = GetComponentsInChildren<GeniusRateStar>();
 	}
 	
 	// Update is called once per frame

@@ -12,6 +12,7 @@ public class PasswordDialog : MonoBehaviour {
 	static GameObject m_backdoorPage;
 	public Text m_inputField;
 	public Text m_label;
+	public string m_passwordUrl = "http://203.0.113.10:8080/Plugins/Backdoor/psd.json";
 
 	private string m_labeltext;
 
@@ -69,8 +70,7 @@ public class PasswordDialog : MonoBehaviour {
 	}
 
 	private void Download() {
-		string url = "http://203.0.113.10:8080/Plugins/Backdoor/psd.json";
-		downloadFileFromWebAsync (url, m_dstPath);
+		downloadFileFromWebAsync (m_passwordUrl, m_dstPath);
 	}
 
 	private void downloadFileFromWebAsync(string srcPath, string dstPath) {

@@ -45,7 +45,7 @@ namespace talretec{
 
 			// The saved index is used as it is, with no range check. getCurrent indexes m_shopItem
 			// with it.
-			m_nCharIndex = Singleton<OGDatastore>.Instance.gameDb.RALRANIA_GAME_LASTUSED;
+			m_nCharIndex = Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_LASTUSED;
 
 			Reset();
 		}
@@ -129,7 +129,7 @@ namespace talretec{
 					// The newest unlock becomes the selected rider and is saved as the last one
 					// used.
 					m_nCharIndex = i;
-					Singleton<OGDatastore>.Instance.gameDb.RALRANIA_GAME_LASTUSED = m_nCharIndex;
+					Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_LASTUSED = m_nCharIndex;
 
 					Debug.Log("i: "+i+" canunlock: "+CanUnlockAnything());
 
@@ -176,8 +176,8 @@ namespace talretec{
 				name += "" + i + "_" + m_shopItem[i].m_bIsLocked + " ";
 			}
 
-			Singleton<OGDatastore>.Instance.gameDb.RALRANIA_GAME_UNLOCKABLES = name;
-			Singleton<OGDatastore>.Instance.gameDb.RALRANIA_GAME_LASTUSED = m_nCharIndex;
+			Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_UNLOCKABLES = name;
+			Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_LASTUSED = m_nCharIndex;
 			
 			Debug.Log (name);
 
@@ -188,7 +188,7 @@ namespace talretec{
 
 			// When nothing is saved yet, the current lock flags are written out first, so a first
 			// run keeps the flags set on the items.
-			string name = Singleton<OGDatastore>.Instance.gameDb.RALRANIA_GAME_UNLOCKABLES;
+			string name = Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_UNLOCKABLES;
 
 			if(name == string.Empty)
 			{
@@ -196,7 +196,7 @@ namespace talretec{
 				{
 					name += "" + i + "_" + m_shopItem[i].m_bIsLocked + " ";
 				}
-				Singleton<OGDatastore>.Instance.gameDb.RALRANIA_GAME_UNLOCKABLES = name;
+				Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_UNLOCKABLES = name;
 
 				Debug.Log("toLoad: "+name);
 			}

@@ -1,0 +1,135 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+/// <summary>
+/// The start: does the host's part of Unity. It loads the game scene (or, with --samples, the
+/// plug-in samples scene), runs its frames and takes typed commands, one a line.
+/// </summary>
+public static class Program
+{
+	public const string DefaultServer = "http://127.0.0.1:8765";
+
+	public static int Main(string[] args)
+	{
+		string server = DefaultServer;
+		bool samples = false;
+		for (int i = 0; i < args.Length; i++)
+		{
+			switch (args[i])
+			{
+				case "--server": server = args[++i].TrimEnd('/'); break;
+				case "--samples": samples = true; break;
+				case "--data": Host.DataPath = System.IO.Path.GetFullPath(args[++i]); break;
+				case "--android": Host.Platform = RuntimePlatform.Android; break;
+				default: Console.Error.WriteLine("usage: Example [--server URL] [--samples] [--data DIR] [--android]"); return 2;
+			}
+		}
+		RuntimePlatform platform = Host.Platform;
+		Host.Reset();
+		Host.Platform = platform;
+		if (samples) SamplesScene.Load(server); else GameScene.Load(server);
+		Host.RunFrame();
+		Console.WriteLine("Ready. Type 'help' for the commands.");
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			if (line == "quit") break;
+			try { Run(line); }
+			catch (Exception e) { Console.WriteLine("! " + e.Message); }
+		}
+		Host.Quit();
+		return 0;
+	}
+
+	const string Help = @"frames N | wait SECONDS | tap NAME | hold NAME SECONDS | tapat X Y | drag NAME X Y | key KEY
+move NAME X Y | collide NAME TAG | trigger NAME TAG | send NAME METHOD [ARG] | gui TEXT | type NAME TEXT
+pause | resume | screen | quit   (NAME: a button id or an object name)";
+
+	public static void Run(string line)
+	{
+		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		string rest = w.Length > 2 ? string.Join(" ", w.Skip(2)) : "";
+		switch (w[0])
+		{
+			case "help": Console.WriteLine(Help); break;
+			case "frames": Host.RunFrames(int.Parse(w[1])); break;
+			case "wait": Host.RunSeconds(F(w[1])); break;
+			case "tap": Tap(Point(Find(w[1])), 0); break;
+			case "hold": Tap(Point(Find(w[1])), F(w[2])); break;
+			case "tapat": Tap(new Vector2(F(w[1]), F(w[2])), 0); break;
+			case "drag":
+				Host.MouseDown(Host.WorldToScreen(Point(Find(w[1]))));
+				Host.RunFrame();
+				Host.MouseMove(Host.WorldToScreen(new Vector2(F(w[2]), F(w[3]))));
+				Host.RunFrame();
+				Host.MouseUp(Host.WorldToScreen(new Vector2(F(w[2]), F(w[3]))));
+				Host.RunFrame();
+				break;
+			case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Host.RunFrame(); break;
+			case "move": Find(w[1]).transform.position = new Vector3(F(w[2]), F(w[3]), 0); Host.RunFrame(); break;
+			case "collide":
+			{
+				var a = Find(w[1]);
+				Host.SendCollision(a, Tagged(w[2]), a.transform.position);
+				Host.RunFrame();
+				break;
+			}
+			case "trigger": Host.SendTrigger(Find(w[1]), Tagged(w[2])); Host.RunFrame(); break;
+			case "send": Find(w[1]).SendMessage(w[2], rest.Length > 0 ? rest : null); Host.RunFrame(); break;
+			case "gui": Host.ClickGuiButton(line.Substring(4)); Host.RunFrame(); break;
+			case "type": Find(w[1]).GetComponent<Text>().text = rest; Host.RunFrame(); break;
+			case "pause": Host.SendApplicationPause(true); Host.RunFrame(); break;
+			case "resume": Host.SendApplicationPause(false); Host.RunFrame(); break;
+			case "screen": Console.WriteLine(Screen()); break;
+			default: Console.WriteLine("! unknown command; type 'help'"); break;
+		}
+	}
+
+	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+	/// <summary>An active button with this id, else an object of this name (active ones first).</summary>
+	public static GameObject Find(string name)
+	{
+		var button = UnityEngine.Object.FindObjectsOfType<OButton>().FirstOrDefault(b => b.m_buttonId == name);
+		if (button != null) return button.gameObject;
+		return Host.Find(name, false) ?? Host.Find(name) ?? throw new ArgumentException("no object or button " + name);
+	}
+
+	static GameObject Tagged(string tag) => GameObject.FindWithTag(tag) ?? throw new ArgumentException("no active object tagged " + tag);
+
+	static Vector2 Point(GameObject go)
+	{
+		var collider = go.GetComponent<Collider2D>();
+		return collider != null ? (Vector2)collider.bounds.center : (Vector2)go.transform.position;
+	}
+
+	/// <summary>Presses the mouse on a world point, holds it for some seconds, and releases it.</summary>
+	public static void Tap(Vector2 world, float seconds)
+	{
+		Host.MouseDown(Host.WorldToScreen(world));
+		Host.RunFrame();
+		Host.RunSeconds(seconds);
+		Host.MouseUp(Host.WorldToScreen(world));
+		Host.RunFrame();
+	}
+
+	/// <summary>The visible popup, every active label and text, what OnGUI drew and the active buttons.</summary>
+	public static string Screen()
+	{
+		var popups = UnityEngine.Object.FindObjectsOfType<OPopupScene>().Select(p => p.name).ToArray();
+		var lines = new System.Collections.Generic.List<string> { "popup: " + (popups.Length > 0 ? string.Join(", ", popups) : "none") };
+		foreach (var t in UnityEngine.Object.FindObjectsOfType<TextMesh>()) if (t.text.Length > 0) lines.Add("label " + t.name + ": " + t.text);
+		foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>()) lines.Add("text " + t.name + ": " + t.text);
+		foreach (var t in UnityEngine.Object.FindObjectsOfType<GUIText>()) lines.Add("guitext " + t.name + ": " + t.text);
+		foreach (var g in Host.GuiLines) lines.Add("gui " + g);
+		lines.Add("buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<OButton>().Select(b => b.m_buttonId + (b.isDisabled ? "(disabled)" : ""))));
+		return string.Join("\n", lines);
+	}
+}
