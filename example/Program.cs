@@ -83,7 +83,7 @@ pause | resume | screen | quit   (NAME: a button id or an object name)";
 			}
 			case "trigger": Host.SendTrigger(Find(w[1]), Tagged(w[2])); Host.RunFrame(); break;
 			case "send": Find(w[1]).SendMessage(w[2], rest.Length > 0 ? rest : null); Host.RunFrame(); break;
-			case "gui": Host.ClickGuiButton(line.Substring(4)); Host.RunFrame(); break;
+			case "gui": Host.ClickGuiButton(line.Substring(4)); Host.RunFrames(2); break;
 			case "type": Find(w[1]).GetComponent<Text>().text = rest; Host.RunFrame(); break;
 			case "pause": Host.SendApplicationPause(true); Host.RunFrame(); break;
 			case "resume": Host.SendApplicationPause(false); Host.RunFrame(); break;
@@ -124,10 +124,12 @@ pause | resume | screen | quit   (NAME: a button id or an object name)";
 	public static string Screen()
 	{
 		var popups = UnityEngine.Object.FindObjectsOfType<OPopupScene>().Select(p => p.name).ToArray();
-		var lines = new System.Collections.Generic.List<string> { "popup: " + (popups.Length > 0 ? string.Join(", ", popups) : "none") };
+		var lines = new System.Collections.Generic.List<string> { "popup: " + (popups.Length > 0 ? string.Join(", ", popups) : "none"),
+			string.Format(CultureInfo.InvariantCulture, "time: {0:F1} s, timeScale {1}, game paused: {2}", Time.time, Time.timeScale, Game.IsGamePaused) };
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<TextMesh>()) if (t.text.Length > 0) lines.Add("label " + t.name + ": " + t.text);
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>()) lines.Add("text " + t.name + ": " + t.text);
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<GUIText>()) lines.Add("guitext " + t.name + ": " + t.text);
+		foreach (var r in UnityEngine.Object.FindObjectsOfType<SpriteRenderer>()) if (r.sortingLayerName != "Default") lines.Add("overlay " + r.name + " (" + r.sortingLayerName + ")");
 		foreach (var g in Host.GuiLines) lines.Add("gui " + g);
 		lines.Add("buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<OButton>().Select(b => b.m_buttonId + (b.isDisabled ? "(disabled)" : ""))));
 		return string.Join("\n", lines);

@@ -131,6 +131,7 @@ public class OGCrossSell : Singleton<OGCrossSell>, IOGCrossSell
     private void ShowFullAd(CrossApp app)
     {
         m_shownApp = app;
+        m_touchBegan = false;
 
         string layer = SortingLayer.NameOf(SORTING_LAYER.NOTIFICATION);
         Vector3 cameraPos = Camera.main.transform.position;
@@ -160,12 +161,18 @@ public class OGCrossSell : Singleton<OGCrossSell>, IOGCrossSell
         m_fullAdBackground = null;
     }
 
+    private bool m_touchBegan;
+
     void Update()
     {
         if (m_fullAd == null)
             return;
 
-        if (OInputMgr.Instance.isTouchUp())
+        // Only a touch that begins while the ad is up counts, not the release that opened it.
+        if (OInputMgr.Instance.isTouchDown())
+            m_touchBegan = true;
+
+        if (OInputMgr.Instance.isTouchUp() && m_touchBegan)
         {
             if (OInputMgr.Instance.isSpriteTouch(m_fullAd))
                 FullAdClicked();
