@@ -189,7 +189,7 @@ public static class GameScene
 			Rider("Classic", items.transform, false, false, 0, 10f),
 			Rider("Racer", items.transform, true, false, 10, 12f),
 			Rider("Monster", items.transform, true, false, 25, 14f),
-			Rider("Golden", items.transform, true, true, 0, 16f),
+			Rider("Golden", items.transform, true, true, 1000, 16f),
 		};
 	}
 

@@ -19,6 +19,18 @@ public class OGDatastore : Singleton<OGDatastore>, IOGDatastore
     private Dictionary<Type, object> m_models = new Dictionary<Type, object>();
     private bool m_enableLogging = false;
 
+    // A device may end the app while it is paused, and quitting ends it: what is kept is written then.
+    void OnApplicationPause(bool paused)
+    {
+        if (paused)
+            SaveAllModelsToDisk(false);
+    }
+
+    void OnApplicationQuit()
+    {
+        SaveAllModelsToDisk(false);
+    }
+
     public void EnableLogging(bool enableLogging)
     {
         m_enableLogging = enableLogging;

@@ -126,8 +126,8 @@ public class OGRoot : Singleton<OGRoot> {
         }
         else
         {
-            OGDatastore.Instance.gameDb.playTime = Time.time - OGDatastore.Instance.gameDb.playTime;
-            OGDatastore.Instance.gameDb.totalPlayTime += OGDatastore.Instance.gameDb.playTime;
+            OGDatastore.Instance.gameDb.totalPlayTime += Time.time - OGDatastore.Instance.gameDb.playTime;
+            OGDatastore.Instance.gameDb.playTime = Time.time;
 
             if (OGDatastore.Instance.gameDb.totalPlayTime > 270)
             {

@@ -101,6 +101,7 @@ public class OGeniusRateUs : MonoBehaviour {
 			if(OInputMgr.Instance.isTouch() && OInputMgr.Instance.isSpriteTouch(m_objectContainer))
 			{
 				LeanTween.cancel(gameObject);
+				LeanTween.cancel(m_objectHand);
 				m_lblRateUs.UpdateLabel(m_sRateUs);
 				StartingPoint = m_RateUsStars[0].gameObject.transform.position;
 				EndingPoint = OInputMgr.Instance.getTouchPos();

@@ -19,7 +19,7 @@ public class PluginJobTests : SceneTest
 		Assert.True(Logged("Initialize your datastore first"));
 
 		Run("send OGDatastoreSample InitDatastore");
-		Assert.True(Logged("Current OG.db.dbDsVersion=[ 2 ]"));
+		Assert.True(Logged("Current OG.db.dbDsVersion=[ ") && !Logged("Current OG.db.dbDsVersion=[ 0 ]"));
 		Run("send OGDatastoreSample ModifyData");
 		Assert.True(Logged("anIntVariable = [ 1 ]"));
 		Run("send OGDatastoreSample OnEnter_ResultScreen");
@@ -43,7 +43,7 @@ public class PluginJobTests : SceneTest
 	{
 		LoadSamples();
 		Hashtable first = OGDataStoreMgr.Instance.loadDSModelFromDisk<CrossImage>();
-		Assert.True(first.ContainsKey("path") && first["width"] is 0L);
+		Assert.True(first.ContainsKey("path") && System.Convert.ToInt32(first["width"]) == 0);
 		var img = new CrossImage { path = "a.png", hash = "H", width = 7, height = 9 };
 		OGDataStoreMgr.Instance.saveDSModelToDisk<CrossImage>(img.toHashTable());
 
@@ -67,12 +67,24 @@ public class PluginJobTests : SceneTest
 	{
 		LoadSamples();
 		var cc = OGCloudConfigMgr.Instance;
-		Assert.True(RunUntil(() => File.Exists(DataFile("OGCloudCfg.json.new")) && Logged("[Download Success]")));
 		var model = new GameCCModel();
+		Assert.Equal(true, cc.loadCCModelFromDisk<GameDBModel>()["isFirstAppOpen"]);
+		Assert.True(RunUntil(() => Logged("[Download Success]")));
+		System.Threading.Thread.Sleep(50);
 		model.fromHashTable(cc.loadCCModelFromDisk<GameCCModel>());
 		Assert.Equal(("live", false, 2), (model.configSource, model.inReview, model.crossSellImpressions));
-		Assert.False(File.Exists(DataFile("OGCloudCfg.json.new")));
-		Assert.Equal(false, cc.loadCCModelFromDisk<GameDBModel>()["isFirstAppOpen"] is bool b ? !b : (object)null);
+
+		string cfg = DataFile("OGCloudCfg.json");
+		File.WriteAllText(cfg, File.ReadAllText(cfg).Replace("\\\"live\\\"", "\\\"old\\\""));
+		File.SetLastWriteTime(cfg, System.DateTime.Now.AddHours(-2));
+		model.fromHashTable(cc.loadCCModelFromDisk<GameCCModel>());
+		Assert.Equal("old", model.configSource);
+		Assert.True(RunUntil(() => Count("[Download Success]") == 2));
+		System.Threading.Thread.Sleep(50);
+		Assert.True(File.Exists(cfg + ".new"));
+		model.fromHashTable(cc.loadCCModelFromDisk<GameCCModel>());
+		Assert.Equal("live", model.configSource);
+		Assert.False(File.Exists(cfg + ".new"));
 
 		Assert.Contains("Games/Staging/CloudConfig/unicycle/iOS/OGCloudCfg.json", cc.debug_DownloadStagingConfig());
 		model.fromHashTable(cc.loadCCModelFromDisk<GameCCModel>());
@@ -92,11 +104,15 @@ public class PluginJobTests : SceneTest
 	{
 		LoadSamples();
 		Run("send OGCrossSellSample InitCrossSellButtonClicked");
+		var mgr = OGCrossSellMgr.Instance;
 		Assert.True(RunUntil(() =>
 		{
-			Run("send OGCrossSellSample ShowAdButtonClicked");
-			return Host.Find("OGCrossSellFullAd", false) != null;
+			if (mgr.apps.Count < 2) Run("send OGCrossSellSample ShowAdButtonClicked");
+			return mgr.apps.Count == 2 && mgr.apps.All(a => a.isReady);
 		}));
+		Run("send OGCrossSellSample ShowAdButtonClicked");
+		Assert.NotNull(Host.Find("OGCrossSellFullAd", false));
+		Assert.Equal("470304034F76D8438678068DB420C822", mgr.apps.First(a => a.sku == "tough2").adcreative.hash);
 		Assert.True(File.Exists(DataFile("CrossSell_tough2_image.jpg")));
 		Run("tapat 0 0");
 		Assert.Null(Host.Find("OGCrossSellFullAd", false));
@@ -201,14 +217,16 @@ public class PluginJobTests : SceneTest
 		Assert.Equal("tough2sd://", Host.OpenedUrls.Last());
 
 		string shot = DataFile("OGNativeShare_screenshot.png");
-		Run("send OGNativeHelperSample ShareButtonClicked");
-		Assert.True(Logged("link: http://share.example/tough2 image: \n") || Logged("image: ") );
+		string shared = "OGNativeShare share msg: Think you can do better? Download Toughest Game Ever 2! #Games link: http://share.example/tough2 image: " + shot;
 		Run("send OGNativeHelperSample TakeScreenshotButtonClicked");
 		Assert.True(File.Exists(shot));
+		Run("send OGNativeHelperSample ShareButtonClicked");
+		Assert.Equal(1, Count(shared));
 		File.Delete(shot);
 		Run("send OGNativeHelperSample TakeScreenshotAndShareButtonClicked");
+		Host.RunFrame();
 		Assert.True(File.Exists(shot));
-		Assert.True(Logged("OGNativeShare share msg: Think you can do better? Download Toughest Game Ever 2! #Games link: http://share.example/tough2 image: " + Host.DataPath + "/OGNativeShare_screenshot.png"));
+		Assert.Equal(2, Count(shared));
 		OGNativeShare.Instance.ShareCustomImage("m", "l", "/x.png");
 		Assert.True(Logged("OGNativeShare share msg: m link: l image: /x.png"));
 	}

@@ -1,103 +1,218 @@
-using System;
+using System.Collections;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
-using Xunit.Abstractions;
 
 public class PluginJobTests2 : SceneTest
 {
-	readonly ITestOutputHelper o;
-	public PluginJobTests2(ITestOutputHelper o) { this.o = o; }
-	void Dump(string tag) { o.WriteLine("=== " + tag); lock (Host.Logs) foreach (var l in Host.Logs) o.WriteLine(l); Host.Logs.Clear(); foreach (var e in Host.Exceptions) o.WriteLine("EXC " + e); }
-	float Y => Find("RateUs").transform.position.y;
+	static string[] GuiButtons() => Host.GuiLines.Where(l => l.StartsWith("Button: ")).ToArray();
+	static float RateUsY => Find("RateUs").transform.position.y;
 
 	[Fact]
-	public void ExploreRate3()
+	public void P09_Backdoor()
 	{
 		LoadSamples();
-		for (int i = 0; i < 5; i++) Run("key Space");
-		Host.RunSeconds(2.7f);
-		Run("tapat 0 -4");
-		o.WriteLine("label " + Label("lblRateUs") + " y " + Y);
-		Host.RunSeconds(2.5f);
-		o.WriteLine("label " + Label("lblRateUs") + " y " + Y + " ts " + Time.timeScale);
-		Host.RunSeconds(10f);
-		o.WriteLine("later y " + Y);
-		for (int i = 0; i < 5; i++) Run("key Space");
-		Host.RunSeconds(1f);
-		o.WriteLine("second show y " + Y);
-		Dump("r3");
+		Run("type InputText og-backdoor");
+		Run("send PasswordDialog(Clone) onSubmitButtonClick");
+		Assert.True(RunUntil(() => GuiButtons().Length > 0));
+		Assert.Equal("Success", Get<PasswordDialog>().m_label.text);
+		Assert.Equal(new[] { "Button: EXIT", "Button: thisIsBackdoorSample1" }, GuiButtons().Take(2));
+
+		Run("gui thisIsBackdoorSample1");
+		Host.RunFrame();
+		Assert.Contains("Box: Sample1 return string", Host.GuiLines);
+		Run("gui EXIT");
+		Host.RunFrames(2);
+		Assert.Empty(GuiButtons());
+		Assert.Null(Host.Find("PasswordDialog(Clone)"));
+
+		OGBackdoorMgr.Instance.showBackdoor();
+		Host.RunFrame();
+		Assert.Contains("Button: EXIT", GuiButtons());
+		Assert.Null(Host.Find("PasswordDialog(Clone)"));
 	}
 
 	[Fact]
-	public void ExploreRate5()
+	public void P10_RemoteConfig()
+	{
+		int loads = 0;
+		ORemoteConfigMgr.Action onLoad = () => loads++;
+		ORemoteConfigMgr.OnLoadRemoteConfig += onLoad;
+		try
+		{
+			LoadSamples();
+			var rc = ORemoteConfigMgr.Instance;
+			Assert.Equal(1f, rc.getRemoteConfigVer());
+			Assert.Equal("", rc.getString("REMOTE_GREETING"));
+
+			Host.RunFrame(5f);
+			Assert.True(RunUntil(() => Logged("Queueing RemoteConfig Download: 60")));
+			Assert.Equal(1, loads);
+			Assert.Equal("Hello from the remote config", rc.getString("REMOTE_GREETING"));
+			Assert.Equal((2f, 1f), (rc.getRemoteConfigVer(), rc.getLocalConfigVer()));
+			Assert.Contains("REMOTE_GREETING\tHello", PlayerPrefs.GetString("REMOTE_CONFIG"));
+
+			Host.RunFrame(60f);
+			Assert.True(RunUntil(() => loads == 2));
+			rc.loadLocalConfig();
+			Assert.Equal((3, 1f), (loads, rc.getRemoteConfigVer()));
+			rc.DownloadRemote();
+			Assert.True(RunUntil(() => loads == 4));
+			Assert.Equal(2f, rc.getRemoteConfigVer());
+			Assert.Equal(2, Count("Queueing RemoteConfig Download: 60"));
+		}
+		finally { ORemoteConfigMgr.OnLoadRemoteConfig -= onLoad; }
+	}
+
+	[Fact]
+	public void P11_RateUs()
 	{
 		LoadSamples();
-		for (int i = 0; i < 5; i++) Run("key Space");
-		Host.RunSeconds(2.7f);
+		for (int i = 0; i < 4; i++) Run("key Space");
+		Assert.Equal(-7f, RateUsY, 2);
+		Run("key Space");
+		Host.RunSeconds(1.2f);
+		Assert.Equal(-4f, RateUsY, 2);
+		Assert.Equal("Help Rate Us", Label("lblRateUs"));
+		var stars = Host.SceneObjects().Where(g => g.name == "RateUsStar").ToArray();
+		Assert.Contains(stars, s => s.GetComponent<SpriteRenderer>().sprite.name == "star_on");
+
+		Host.RunSeconds(1.5f);
 		Run("tapat 1.6 -4");
 		Host.RunSeconds(2f);
-		o.WriteLine("y " + Y);
-		Run("pause"); Run("resume");
+		Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.rentelor.unicycle" }, Host.OpenedUrls);
+		Assert.True(ODBMgr.Instance.getBool("RATING_DONE"));
+		Run("resume");
 		Host.RunSeconds(0.2f);
-		o.WriteLine("label " + Label("lblRateUs") + " y " + Y);
-		Host.RunSeconds(3f);
-		o.WriteLine("y " + Y);
-		Host.RunSeconds(10f);
-		o.WriteLine("later y " + Y);
-		Dump("r5");
-	}
+		Assert.Equal("Thank you!", Label("lblRateUs"));
+		Host.RunSeconds(1.7f);
+		Assert.Equal(-7f, RateUsY, 2);
 
-	[Fact]
-	public void ExploreAuto()
-	{
-		LoadSamples();
 		for (int i = 0; i < 5; i++) Run("key Space");
-		Host.RunSeconds(2.7f);
-		o.WriteLine("y " + Y);
-		Host.RunSeconds(8.5f);
-		o.WriteLine("y " + Y + " " + Label("lblRateUs"));
-		Host.RunSeconds(10f);
-		o.WriteLine("y " + Y + " " + Label("lblRateUs"));
+		Assert.Equal(-7f, RateUsY, 2);
+		Run("key Return");
+		Assert.False(ODBMgr.Instance.getBool("RATING_DONE"));
 	}
 
 	[Fact]
-	public void ExploreAndroid()
+	public void P12_Flurry()
 	{
 		LoadSamples();
-		Host.Logs.Clear();
 		Host.Platform = RuntimePlatform.Android;
-		OAdBannerMgr.Instance.InitAd();
-		OAdBannerInmobiLib.Instance.cacheInit();
-		o.WriteLine("has " + OAdBannerMgr.Instance.HasAd());
-		OAdBannerInmobiLib.Instance.cacheCompleted();
-		o.WriteLine("has " + OAdBannerMgr.Instance.HasAd() + " fake " + OAdBannerMgr.Instance.ToFakeAd() + " top " + OAdBannerMgr.Instance.ShowAdTop()+ " bot " + OAdBannerMgr.Instance.ShowAdBottom());
-		for (int i = 0; i < 3; i++) OAdBannerInmobiLib.Instance.clicked();
-		o.WriteLine("fake " + OAdBannerMgr.Instance.ToFakeAd() + " top " + OAdBannerMgr.Instance.ShowAdTop());
-		OAdInterstitialMgr.Instance.InitAd();
-		OAdInterstitialInmobiLib.Instance.cacheInit();
-		OAdInterstitialInmobiLib.Instance.cacheFail();
-		o.WriteLine("show " + OAdInterstitialMgr.Instance.ShowAd());
-		OAdInterstitialInmobiLib.Instance.cacheCompleted();
-		o.WriteLine("show " + OAdInterstitialMgr.Instance.ShowAd());
-		OFlurryHandler.Instance.SendEventOnce("Level2Tutorial");
+		var flurry = OFlurryHandler.Instance;
+		flurry.SendEvent("Start");
+		flurry.SendTimedEvent("Level");
+		flurry.EndTimedEvent("Level", new Hashtable { ["meters"] = 5 });
+		flurry.SendEventOnce("Tutorial");
+		flurry.SendEventOnce("Tutorial");
+		flurry.SendCrash("boom", true);
+		Assert.True(Logged("OFlurryHandler.SendFlurryEvent(Start, YOUR_FLURRY_ANDROID_API_KEY)"));
+		Assert.True(Logged("OFlurryHandler.SendFlurryTimedEvent(Level, "));
+		Assert.True(Logged("OFlurryHandler.EndFlurryTimedEventWithParams(Level, YOUR_FLURRY_ANDROID_API_KEY, meters\t5\n)"));
+		Assert.Equal(1, Count("SendFlurryEvent(Tutorial_ONCE, "));
+		Assert.True(Logged("SendFlurryEventWithParams(Crash, ") && Logged("description\tboom"));
+
+		Host.Quit();
+		Host.Reset();
+		LoadSamples();
+		Host.Platform = RuntimePlatform.Android;
 		OFlurryHandler.Instance.SendEventOnce("Tutorial");
-		OFlurryHandler.Instance.SendCrash("boom", true);
-		Dump("android");
+		Assert.Equal(0, Count("Tutorial_ONCE"));
+		Host.Platform = RuntimePlatform.LinuxEditor;
+		OFlurryHandler.Instance.SendEvent("Start");
+		Assert.True(Logged("OFlurryHandler:: Flurry cannot run in Editor."));
+		Assert.Equal(0, Count("SendFlurryEvent(Start"));
 	}
 
 	[Fact]
-	public void ExploreHud()
+	public void P13_InMobiAds()
 	{
 		LoadSamples();
-		Host.RunSeconds(1f);
-		var g = Find("HUDFPS").GetComponent<GUIText>();
-		o.WriteLine(g.text + " " + g.material.color);
-		Host.RunSeconds(3f, 0.05f);
-		o.WriteLine(g.text + " " + g.material.color);
-		Host.RunSeconds(3f, 0.2f);
-		o.WriteLine(g.text + " " + g.material.color);
-		o.WriteLine(string.Join("|", Host.GuiLines));
+		Host.Platform = RuntimePlatform.Android;
+		var banner = OAdBannerMgr.Instance;
+		banner.InitAd();
+		OAdBannerInmobiLib.Instance.cacheInit();
+		OAdBannerInmobiLib.Instance.cacheCompleted();
+		Assert.True(banner.HasAd());
+		Assert.True(banner.ShowAdTop());
+		Assert.True(banner.ShowAdBottom());
+		banner.HideAd();
+		banner.RemoveAd();
+		OAdBannerInmobiLib.Instance.clicked();
+		foreach (var call in new[] { "initAd(YOUR_INMOBI_ANDROID_ID)", "loadAd()", "showAd()", "showAdBottom()", "hideAd()", "removeAd()" })
+			Assert.True(Logged("OAdBannerInmobiLib." + call), call);
+
+		var inter = OAdInterstitialMgr.Instance;
+		inter.InitAd();
+		OAdInterstitialInmobiLib.Instance.cacheInit();
+		OAdInterstitialInmobiLib.Instance.cacheCompleted();
+		Assert.True(inter.ShowAd());
+		inter.RemoveAd();
+		foreach (var call in new[] { "initAd(YOUR_INMOBI_INTERSTITIAL_ANDROID_ID)", "loadAd()", "showAd()", "removeAd()" })
+			Assert.True(Logged("OAdInterstitialInmobiLib." + call), call);
+
+		Host.Quit();
+		Host.Reset();
+		LoadSamples();
+		Assert.Equal(1, ODBMgr.Instance.getInt(OAdBannerMgr.AD_BANNER_CLICK_COUNT_INMOBI));
+		OAdBannerMgr.Instance.InitAd();
+		OAdBannerMgr.Instance.ShowAdTop();
+		Assert.Equal(0, Count("AndroidJavaObject"));
+	}
+
+	[Fact]
+	public void P14_DragAndDrop()
+	{
+		LoadSamples();
+		Run("drag DragPiece 2 2");
+		var pos = Find("DragPiece").transform.position;
+		Assert.Equal(2f, pos.x, 2);
+		Assert.Equal(2f, pos.y, 2);
+		string[] states;
+		lock (Host.Logs) states = Host.Logs.Where(l => l.StartsWith("DragLogger :: ")).Select(l => l.Substring(14)).ToArray();
+		Assert.Equal(new[] { "DRAGSTARTING", "DRAGSTART", "DRAGIDLE", "DRAGRELEASED", "IDLE" }, states);
+		Assert.Null(ODragAndDrop.HeldObject);
+	}
+
+	[Fact]
+	public void P15_FrameRate()
+	{
+		LoadSamples();
+		Host.RunSeconds(5.1f);
+		var hud = Find("HUDFPS").GetComponent<GUIText>();
+		Assert.Equal("FPS 60.00", hud.text);
+		Assert.Equal(Color.green, hud.material.color);
+		Assert.Contains("Label: 16.7 ms (60 fps, lowest: 60)", Host.GuiLines);
+		Assert.Equal("OGFpsRecorder", Find("FPS").transform.parent.name);
+		Assert.True(Logged("OGFpsRecorder :: StopRecording - average 60.0 fps, lowest 60.0 fps"));
+
+		Host.RunSeconds(4f, 0.05f);
+		Assert.Contains("Label: 50.0 ms (20 fps, lowest: 20)", Host.GuiLines);
+		Assert.True(Logged("OGFpsRecorder :: BeginRecording"));
+	}
+
+	[Fact]
+	public void P16_Utilities()
+	{
+		LoadSamples();
+		var cam = Camera.main;
+		cam.orthographic = false;
+		cam.orthographicSize = 2f;
+		cam.gameObject.AddComponent<OEditModeMgr>();
+		Host.RunFrame();
+		Assert.Equal((false, 2f), (cam.orthographic, cam.orthographicSize));
+		Host.IsPlaying = false;
+		Host.RunFrame();
+		Assert.Equal((true, 5f), (cam.orthographic, cam.orthographicSize));
+
+		var bg = OFullscreenSprite.InstantiateFullscreenSprite("Bg", Color.black, SortingLayer.NameOf(SORTING_LAYER.POPUP), 3);
+		var sr = bg.GetComponent<SpriteRenderer>();
+		Assert.Equal((20f, "Popup", 3, 1f), (bg.transform.localScale.x, sr.sortingLayerName, sr.sortingOrder, sr.sprite.bounds.size.x));
+
+		OUtil.saveTexture(new Texture2D(4, 4), "shot.png");
+		byte[] png = File.ReadAllBytes(Path.Combine(Host.DataPath, "shot.png"));
+		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
 	}
 }

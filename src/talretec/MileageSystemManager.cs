@@ -223,6 +223,8 @@ namespace talretec{
 			SaveShop ();
 
 			Reset();
+
+			m_btnPlay.Disable(getCurrent().m_bIsLocked);
 		}
 
 		public void Next()

@@ -189,7 +189,7 @@ namespace UnityEngine
 				return s_store;
 			}
 		}
-		internal static void Forget() { s_store = null; }
+		internal static void Forget() { s_store = null; s_path = null; }
 		public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
@@ -199,7 +199,7 @@ namespace UnityEngine
 		public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
 		public static void DeleteKey(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
 		public static void DeleteAll() { s_store = new Store(); }
-		public static void Save() => File.WriteAllText(s_path ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(Data));
+		public static void Save() { var data = Data; File.WriteAllText(s_path, JsonSerializer.Serialize(data)); }
 	}
 
 	/// <summary>A real HTTP GET, done with the framework's HTTP client.</summary>
