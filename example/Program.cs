@@ -55,7 +55,6 @@ pause | resume | screen | quit   (NAME: a button id or an object name)";
 	public static void Run(string line)
 	{
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		string rest = w.Length > 2 ? string.Join(" ", w.Skip(2)) : "";
 		switch (w[0])
 		{
 			case "help": Console.WriteLine(Help); break;
@@ -65,12 +64,9 @@ pause | resume | screen | quit   (NAME: a button id or an object name)";
 			case "hold": Tap(Point(Find(w[1])), F(w[2])); break;
 			case "tapat": Tap(new Vector2(F(w[1]), F(w[2])), 0); break;
 			case "drag":
-				Host.MouseDown(Host.WorldToScreen(Point(Find(w[1]))));
-				Host.RunFrame();
-				Host.MouseMove(Host.WorldToScreen(new Vector2(F(w[2]), F(w[3]))));
-				Host.RunFrame();
-				Host.MouseUp(Host.WorldToScreen(new Vector2(F(w[2]), F(w[3]))));
-				Host.RunFrame();
+				Touch(Point(Find(w[1])), TouchPhase.Began);
+				Touch(new Vector2(F(w[2]), F(w[3])), TouchPhase.Moved);
+				Touch(new Vector2(F(w[2]), F(w[3])), TouchPhase.Ended);
 				break;
 			case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Host.RunFrame(); break;
 			case "move": Find(w[1]).transform.position = new Vector3(F(w[2]), F(w[3]), 0); Host.RunFrame(); break;
@@ -82,9 +78,9 @@ pause | resume | screen | quit   (NAME: a button id or an object name)";
 				break;
 			}
 			case "trigger": Host.SendTrigger(Find(w[1]), Tagged(w[2])); Host.RunFrame(); break;
-			case "send": Find(w[1]).SendMessage(w[2], rest.Length > 0 ? rest : null); Host.RunFrame(); break;
+			case "send": Find(w[1]).SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); Host.RunFrame(); break;
 			case "gui": Host.ClickGuiButton(line.Substring(4)); Host.RunFrames(2); break;
-			case "type": Find(w[1]).GetComponent<Text>().text = rest; Host.RunFrame(); break;
+			case "type": Find(w[1]).GetComponent<Text>().text = string.Join(" ", w.Skip(2)); Host.RunFrame(); break;
 			case "pause": Host.SendApplicationPause(true); Host.RunFrame(); break;
 			case "resume": Host.SendApplicationPause(false); Host.RunFrame(); break;
 			case "screen": Console.WriteLine(Screen()); break;
@@ -110,14 +106,28 @@ pause | resume | screen | quit   (NAME: a button id or an object name)";
 		return collider != null ? (Vector2)collider.bounds.center : (Vector2)go.transform.position;
 	}
 
-	/// <summary>Presses the mouse on a world point, holds it for some seconds, and releases it.</summary>
+	/// <summary>Presses on a world point, holds it for some seconds, and releases it.</summary>
 	public static void Tap(Vector2 world, float seconds)
 	{
-		Host.MouseDown(Host.WorldToScreen(world));
+		Touch(world, TouchPhase.Began);
+		if (seconds > 0) { Touch(world, TouchPhase.Stationary); Host.RunSeconds(seconds); }
+		Touch(world, TouchPhase.Ended);
+	}
+
+	/// <summary>One frame of input at a world point: the mouse in the editor, the first touch on a
+	/// device (a touch that stays is stationary until it moves or ends).</summary>
+	static void Touch(Vector2 world, TouchPhase phase)
+	{
+		Vector2 screen = Host.WorldToScreen(world);
+		if (Application.isEditor)
+		{
+			if (phase == TouchPhase.Began) Host.MouseDown(screen);
+			else if (phase == TouchPhase.Ended) Host.MouseUp(screen);
+			else Host.MouseMove(screen);
+		}
+		else Host.SetTouches(new UnityEngine.Touch { position = screen, phase = phase });
 		Host.RunFrame();
-		Host.RunSeconds(seconds);
-		Host.MouseUp(Host.WorldToScreen(world));
-		Host.RunFrame();
+		if (!Application.isEditor) Host.SetTouches(phase == TouchPhase.Ended ? new UnityEngine.Touch[0] : new[] { new UnityEngine.Touch { position = screen, phase = TouchPhase.Stationary } });
 	}
 
 	/// <summary>The visible popup, every active label and text, what OnGUI drew and the active buttons.</summary>

@@ -44,6 +44,13 @@ public static class SamplesScene
 
 		Obj("InGameSceenMock", null).AddComponent<InGameSceenMock>();
 
+		// The objects the native ad and analytics plug-ins send their callbacks to.
+		Obj("OAdBannerMgr", null).AddComponent<OAdBannerMgr>();
+		Obj("OAdBannerInmobiLib", null).AddComponent<OAdBannerInmobiLib>();
+		Obj("OAdInterstitialMgr", null).AddComponent<OAdInterstitialMgr>();
+		Obj("OAdInterstitialInmobiLib", null).AddComponent<OAdInterstitialInmobiLib>();
+		Obj("OFlurryHandler", null).AddComponent<OFlurryHandler>();
+
 		Obj("ORemoteConfigMgr", null).AddComponent<ORemoteConfigMgr>().m_debugUrl = server + "/mockserver/RemoteConfig/debug.txt";
 		var rateUsGo = Obj("RateUs", null, 0, -7f);
 		var rateUs = rateUsGo.AddComponent<OGeniusRateUs>();

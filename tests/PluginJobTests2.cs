@@ -84,6 +84,7 @@ public class PluginJobTests2 : SceneTest
 		Host.RunSeconds(2f);
 		Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.rentelor.unicycle" }, Host.OpenedUrls);
 		Assert.True(ODBMgr.Instance.getBool("RATING_DONE"));
+		Run("pause");
 		Run("resume");
 		Host.RunSeconds(0.2f);
 		Assert.Equal("Thank you!", Label("lblRateUs"));
@@ -99,8 +100,8 @@ public class PluginJobTests2 : SceneTest
 	[Fact]
 	public void P12_Flurry()
 	{
-		LoadSamples();
 		Host.Platform = RuntimePlatform.Android;
+		LoadSamples();
 		var flurry = OFlurryHandler.Instance;
 		flurry.SendEvent("Start");
 		flurry.SendTimedEvent("Level");
@@ -116,8 +117,8 @@ public class PluginJobTests2 : SceneTest
 
 		Host.Quit();
 		Host.Reset();
-		LoadSamples();
 		Host.Platform = RuntimePlatform.Android;
+		LoadSamples();
 		OFlurryHandler.Instance.SendEventOnce("Tutorial");
 		Assert.Equal(0, Count("Tutorial_ONCE"));
 		Host.Platform = RuntimePlatform.LinuxEditor;
@@ -129,8 +130,8 @@ public class PluginJobTests2 : SceneTest
 	[Fact]
 	public void P13_InMobiAds()
 	{
-		LoadSamples();
 		Host.Platform = RuntimePlatform.Android;
+		LoadSamples();
 		var banner = OAdBannerMgr.Instance;
 		banner.InitAd();
 		OAdBannerInmobiLib.Instance.cacheInit();

@@ -15,9 +15,9 @@ public class PluginRuleTests2 : SceneTest
 	{
 		const string stored = "REMOTE_VER\t7\nRATEUS_ENABLED\tnope\nEXTRA\tx";
 		PlayerPrefs.SetString("REMOTE_CONFIG", stored);
+		Host.Platform = RuntimePlatform.Android;
 		LoadSamples();
 		var rc = ORemoteConfigMgr.Instance;
-		Host.Platform = RuntimePlatform.Android;
 		Assert.Equal(0, rc.getInt("RATEUS_ENABLED"));
 		Assert.True(Logged("SendFlurryEventWithParams(Crash, ") && Logged("description\tORemoteConfigMgr :: Failed to getInt for RATEUS_ENABLED. Parsing failed."));
 		Host.Platform = RuntimePlatform.LinuxEditor;
@@ -60,8 +60,8 @@ public class PluginRuleTests2 : SceneTest
 	[Fact]
 	public void InMobiBanner_CacheStatesAndClickCap()
 	{
-		LoadSamples();
 		Host.Platform = RuntimePlatform.Android;
+		LoadSamples();
 		var banner = OAdBannerMgr.Instance;
 		var lib = OAdBannerInmobiLib.Instance;
 		Assert.False(banner.HasAd());
@@ -87,8 +87,8 @@ public class PluginRuleTests2 : SceneTest
 	[Fact]
 	public void InMobiInterstitial_ReloadRuleAndClickCap()
 	{
-		LoadSamples();
 		Host.Platform = RuntimePlatform.Android;
+		LoadSamples();
 		var inter = OAdInterstitialMgr.Instance;
 		var lib = OAdInterstitialInmobiLib.Instance;
 		const string load = "OAdInterstitialInmobiLib.loadAd()";
