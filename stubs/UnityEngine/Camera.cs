@@ -13,7 +13,6 @@ namespace UnityEngine
 		public RenderTexture targetTexture { get; set; }
 		public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
 		public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
-		public float aspect => (float)pixelWidth / pixelHeight;
 
 		float UnitsPerPixel => orthographicSize * 2f / pixelHeight;
 

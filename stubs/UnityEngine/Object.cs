@@ -29,7 +29,6 @@ namespace UnityEngine
 
 		/// <summary>Takes effect at the end of the frame; Destroy(null) does nothing.</summary>
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) { }
 
 		public static Object Instantiate(Object original) => Engine.Instantiate(original);
@@ -44,7 +43,6 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object => FindObjectOfType<T>(false);
 		public static T FindObjectOfType<T>(bool includeInactive) where T : Object => Engine.FindComponents(typeof(T), includeInactive).OfType<T>().FirstOrDefault();
-		public static Object FindObjectOfType(Type type) => Engine.FindComponents(type, false).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Engine.FindComponents(typeof(T), includeInactive).OfType<T>().ToArray();
 	}
@@ -70,12 +68,10 @@ namespace UnityEngine
 		internal GameObject(string name, bool asset) : this(name) { m_isAsset = asset; }
 
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public Transform transform => m_transform;
 		public GameObject gameObject => this;
 		public bool activeSelf => m_activeSelf;
 		public bool activeInHierarchy => !m_destroyed && m_activeSelf && !m_isAsset && (m_transform.parent == null || m_transform.parent.gameObject.activeInHierarchy);
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -115,11 +111,6 @@ namespace UnityEngine
 			list.AddRange(go.GetComponents<T>());
 			foreach (Transform child in go.transform.m_children.ToArray()) Collect(child.gameObject, includeInactive, list);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-			return default(T);
-		}
 
 		/// <summary>Calls the named method, whatever its access, on every MonoBehaviour of this object.</summary>
 		public void SendMessage(string methodName, object value = null)
@@ -132,8 +123,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name) => Engine.Objects(false).FirstOrDefault(g => g.name == name);
 		public static GameObject FindWithTag(string tag) => Engine.Objects(false).FirstOrDefault(g => g.tag == tag);
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Objects(false).Where(g => g.tag == tag).ToArray();
 	}
 
 	public class Component : Object
@@ -143,13 +132,11 @@ namespace UnityEngine
 		public Transform transform => m_gameObject?.transform;
 		public override string name { get { return m_gameObject?.name; } set { m_gameObject.name = value; } }
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-		public bool CompareTag(string t) => m_gameObject.tag == t;
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
 		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
 		public void SendMessage(string methodName, object value = null) => m_gameObject.SendMessage(methodName, value);
 	}
 
@@ -181,9 +168,6 @@ namespace UnityEngine
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
-		public void StopAllCoroutines() => Engine.StopCoroutines(this);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class YieldInstruction { }

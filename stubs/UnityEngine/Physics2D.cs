@@ -15,25 +15,19 @@ namespace UnityEngine
 		public Vector2 velocity { get; set; }
 		public float angularVelocity { get; set; }
 		public float gravityScale { get; set; } = 1f;
-		public bool isKinematic { get; set; }
-		public float mass { get; set; } = 1f;
 		public CollisionDetectionMode2D collisionDetectionMode { get; set; }
 		public RigidbodyInterpolation2D interpolation { get; set; }
-		public void AddForce(Vector2 force) { velocity += force / mass * Time.fixedDeltaTime; }
-		public void AddTorque(float torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
+		public void AddTorque(float torque) { angularVelocity += torque * Time.fixedDeltaTime; }
 	}
 
 	public struct JointMotor2D
 	{
 		public float motorSpeed { get; set; }
-		public float maxMotorTorque { get; set; }
 	}
 
 	public class WheelJoint2D : Behaviour
 	{
 		public JointMotor2D motor { get; set; }
-		public bool useMotor { get; set; } = true;
-		public Rigidbody2D connectedBody { get; set; }
 	}
 
 	public class Collider2D : Behaviour
@@ -95,7 +89,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; set; }
 		public Transform transform => gameObject?.transform;
 		public Collider2D collider { get; set; }
-		public Rigidbody2D rigidbody => gameObject?.GetComponent<Rigidbody2D>();
 		public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
 	}
 
@@ -111,8 +104,6 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		static IEnumerable<Collider2D> Colliders() => Engine.FindComponents(typeof(Collider2D), false).Cast<Collider2D>().Where(c => c.enabled);
-
-		public static Collider2D OverlapPoint(Vector2 point) => Colliders().FirstOrDefault(c => c.OverlapPoint(point));
 
 		/// <summary>Every enabled collider whose bounds the segment crosses, nearest first; a collider
 		/// that holds the origin is hit at distance 0.</summary>

@@ -11,9 +11,8 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Material() { }
-		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; name = source.name; }
+		public Material(Material source) { color = source.color; name = source.name; }
 		public Color color { get; set; } = Color.white;
-		public Texture mainTexture { get; set; }
 	}
 
 	public class Renderer : Component
@@ -21,7 +20,6 @@ namespace UnityEngine
 		Material m_material;
 		public bool enabled { get; set; } = true;
 		public Material material { get { return m_material ?? (m_material = new Material()); } set { m_material = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
 	}
@@ -32,7 +30,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
 	}
 
 	public class Sprite : Object
@@ -85,9 +82,7 @@ namespace UnityEngine
 			return y * width + x;
 		}
 		public void SetPixel(int x, int y, Color color) { if (width > 0 && height > 0) m_pixels[Index(x, y)] = color; }
-		public Color GetPixel(int x, int y) => m_pixels[Index(x, y)];
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 
 		/// <summary>Reads the blank image that the camera "rendered" into RenderTexture.active.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -196,25 +191,16 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public bool enableEmission { get; set; } = true;
 		public float emissionRate { get; set; } = 10f;
-		public int particleCount { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Clear() { particleCount = 0; }
+		public void Clear() { }
 	}
 
-	public class Animator : Behaviour
-	{
-		public string lastState { get; private set; }
-		public float speed { get; set; } = 1f;
-		public void Play(string stateName) { lastState = stateName; }
-		public void SetTrigger(string name) { lastState = name; }
-	}
+	public class Animator : Behaviour { }
 
 	public class AudioClip : Object
 	{
-		public float length { get; private set; }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-			new AudioClip { name = name, length = (float)lengthSamples / Math.Max(1, frequency) };
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name };
 	}
 
 	public class AudioSource : Behaviour
@@ -222,13 +208,8 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
-		public bool mute { get; set; }
 		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { lastOneShot = oneShot; }
 	}
 }

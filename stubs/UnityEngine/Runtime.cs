@@ -15,9 +15,7 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup => unscaledTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
@@ -25,22 +23,19 @@ namespace UnityEngine
 		{
 			frameCount++;
 			unscaledDeltaTime = dt;
-			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
-		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
+		internal static void Reset() { time = deltaTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
 	}
 
 	public static class Debug
 	{
 		public static bool isDebugBuild => true;
 		public static void Log(object message) => Write("", message);
-		public static void Log(object message, Object context) => Write("", message);
 		public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
 		public static void LogWarning(object message) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogException(Exception e) => Write("Error: ", e);
 		static void Write(string prefix, object message)
 		{
 			string line = prefix + message;
@@ -83,7 +78,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
@@ -111,7 +105,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => button == 0 && (s_held || s_down);
 		public static bool GetMouseButtonUp(int button) => button == 0 && s_up;
 		public static bool GetKeyDown(KeyCode key) => s_keys.Contains(key);
-		public static bool GetKey(KeyCode key) => s_keys.Contains(key);
 		public static int touchCount => s_touches.Length;
 		public static Touch[] touches => (Touch[])s_touches.Clone();
 		public static Touch GetTouch(int index) => s_touches[index];
@@ -155,7 +148,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) => Load(path, typeof(Object));
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		public static Object Load(string path, Type type)
 		{
 			if (Host.Prefabs.TryGetValue(path, out var asset) && type.IsInstanceOfType(asset)) return asset;
@@ -173,7 +165,7 @@ namespace UnityEngine
 	/// <summary>Kept in a file in persistentDataPath; Save writes it.</summary>
 	public static class PlayerPrefs
 	{
-		class Store { public Dictionary<string, int> ints { get; set; } = new(); public Dictionary<string, float> floats { get; set; } = new(); public Dictionary<string, string> strings { get; set; } = new(); }
+		class Store { public Dictionary<string, int> ints { get; set; } = new(); public Dictionary<string, string> strings { get; set; } = new(); }
 		static Store s_store;
 		static string s_path;
 		static Store Data
@@ -191,13 +183,10 @@ namespace UnityEngine
 		}
 		internal static void Forget() { s_store = null; s_path = null; }
 		public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
 		public static void SetInt(string key, int value) { DeleteKey(key); Data.ints[key] = value; }
-		public static void SetFloat(string key, float value) { DeleteKey(key); Data.floats[key] = value; }
 		public static void SetString(string key, string value) { DeleteKey(key); Data.strings[key] = value; }
-		public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-		public static void DeleteKey(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
+		public static void DeleteKey(string key) { Data.ints.Remove(key); Data.strings.Remove(key); }
 		public static void DeleteAll() { s_store = new Store(); }
 		public static void Save() { var data = Data; File.WriteAllText(s_path, JsonSerializer.Serialize(data)); }
 	}

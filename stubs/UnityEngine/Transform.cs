@@ -16,7 +16,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -28,7 +27,6 @@ namespace UnityEngine
 			get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
 			set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -64,19 +62,6 @@ namespace UnityEngine
 				m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			}
 			Engine.ActivationChanged(gameObject, was);
-		}
-		public Transform root => m_parent == null ? this : m_parent.root;
-		public int childCount => m_children.Count;
-		public Transform GetChild(int index) => m_children[index];
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (string part in n.Split('/'))
-			{
-				t = t.m_children.Find(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
 		}
 		public IEnumerator GetEnumerator() => new List<Transform>(m_children).GetEnumerator();
 	}
