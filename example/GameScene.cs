@@ -231,15 +231,8 @@ public static class GameScene
 		float rise = name.Contains("Down") ? -3f : (name.Contains("Up") ? 3f : 0f);
 		chunk.m_deg = name.Contains("Down") ? R9_Chunk.ChunkDeg.DEG_2 : (name.Contains("Up") ? R9_Chunk.ChunkDeg.DEG_3 : R9_Chunk.ChunkDeg.DEG_1);
 		Sprite(go, 20f, 1f);
-		var ground = Obj("Ground", go.transform, 10f, -0.5f);
-		ground.tag = "Finish";
-		ground.AddComponent<BoxCollider2D>().size = new Vector2(20f, 1f);
-		var score = Obj("Score", go.transform, 10f, 3f);
-		score.tag = "Score";
-		var trigger = score.AddComponent<BoxCollider2D>();
-		trigger.size = new Vector2(1f, 10f);
-		trigger.isTrigger = true;
-		chunk.m_tScore = score.transform;
+		Tagged("Ground", "Finish", go.transform, 10f, -0.5f, 20f, 1f, false);
+		chunk.m_tScore = Tagged("Score", "Score", go.transform, 10f, 3f, 1f, 10f, true).transform;
 		chunk.m_labelLevel = Label("lblLevel", go.transform, 10f, 4f);
 		chunk.m_tNext = new Transform[7];
 		for (int i = 0; i < chunk.m_tNext.Length; i++) chunk.m_tNext[i] = Obj("Next" + i, go.transform, 20f, rise).transform;
@@ -252,12 +245,7 @@ public static class GameScene
 		var bg = go.AddComponent<talretec.Background>();
 		Sprite(go, 30f, 12f);
 		bg.m_tNext = Obj("Next", go.transform, 30f, 0).transform;
-		var spawn = Obj("SpawnPoint", go.transform, 15f, 0);
-		spawn.tag = "BG_Layer1";
-		var trigger = spawn.AddComponent<BoxCollider2D>();
-		trigger.size = new Vector2(1f, 20f);
-		trigger.isTrigger = true;
-		bg.m_tSpawnPoint = spawn.transform;
+		bg.m_tSpawnPoint = Tagged("SpawnPoint", "BG_Layer1", go.transform, 15f, 0, 1f, 20f, true).transform;
 		return go;
 	}
 }

@@ -65,5 +65,16 @@ public static class SceneKit
 		return go.AddComponent<OLabel>();
 	}
 
+	/// <summary>A tagged object with a box collider: ground, or a trigger the rider passes.</summary>
+	public static GameObject Tagged(string name, string tag, Transform parent, float x, float y, float width, float height, bool trigger)
+	{
+		var go = Obj(name, parent, x, y);
+		go.tag = tag;
+		var box = go.AddComponent<BoxCollider2D>();
+		box.size = new Vector2(width, height);
+		box.isTrigger = trigger;
+		return go;
+	}
+
 	public static AudioClip Clip(string name) => AudioClip.Create(name, 44100, 2, 44100, false);
 }

@@ -110,7 +110,7 @@ namespace UnityEngine
 
 		internal static void Broadcast(string message, object arg)
 		{
-			foreach (var b in Live()) if (b.isActiveAndEnabled || message == "OnApplicationPause" && b.gameObject.activeInHierarchy) Invoke(b, message, arg, true);
+			foreach (var b in Live()) if (b.gameObject.activeInHierarchy) Invoke(b, message, arg, true);
 		}
 
 		internal static void SendTo(GameObject go, string message, object arg)
