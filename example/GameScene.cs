@@ -45,7 +45,7 @@ public static class GameScene
 		var title = Obj("OPopupTitle", cam.transform);
 		title.SetActive(false);
 		var popupTitle = title.AddComponent<OPopupTitle>();
-		Label("lblTitle", title.transform, 0, 3.2f, "One Wheel");
+		Label("lblTitle", title.transform, 0, 3.2f, OGConstant.AppDisplayName);
 		Button("btn_info", title.transform, -2.2f, 4.4f, 0.8f, 0.8f);
 		popupTitle.toggleSfx = Toggle("btn_sfx", title.transform, 1.4f, 4.4f);
 		popupTitle.toggleBgm = Toggle("btn_bgm", title.transform, 2.3f, 4.4f);
@@ -68,7 +68,7 @@ public static class GameScene
 		var about = Obj("OPopupAbout", cam.transform);
 		about.SetActive(false);
 		about.AddComponent<OPopupAbout>();
-		Label("lblAbout", about.transform, 0, 2f, "One Wheel 1.0 - Rentelor Studio");
+		Label("lblAbout", about.transform, 0, 2f, OGConstant.AppDisplayName + " " + OGConstant.AppVersion + " - " + OGConfig.companyName);
 		Button("btn_home", about.transform, 0, -2f);
 
 		// Managers.

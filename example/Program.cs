@@ -13,6 +13,10 @@ public static class Program
 {
 	public const string DefaultServer = "http://127.0.0.1:8765";
 
+	/// <summary>Set by Main: every frame that frames, wait and hold run takes 1/60 s of real time, as on
+	/// a device, so downloads land in game time. The tests run frames unpaced.</summary>
+	static bool s_realTime;
+
 	public static int Main(string[] args)
 	{
 		string server = DefaultServer;
@@ -28,6 +32,7 @@ public static class Program
 				default: Console.Error.WriteLine("usage: Example [--server URL] [--samples] [--data DIR] [--android]"); return 2;
 			}
 		}
+		s_realTime = true;
 		RuntimePlatform platform = Host.Platform;
 		Host.Reset();
 		Host.Platform = platform;
@@ -58,8 +63,8 @@ pause | resume | screen | quit   (NAME: a button id or an object name)";
 		switch (w[0])
 		{
 			case "help": Console.WriteLine(Help); break;
-			case "frames": Host.RunFrames(int.Parse(w[1])); break;
-			case "wait": Host.RunSeconds(F(w[1])); break;
+			case "frames": Frames(int.Parse(w[1])); break;
+			case "wait": Seconds(F(w[1])); break;
 			case "tap": Tap(Point(Find(w[1])), 0); break;
 			case "hold": Tap(Point(Find(w[1])), F(w[2])); break;
 			case "tapat": Tap(new Vector2(F(w[1]), F(w[2])), 0); break;
@@ -88,6 +93,18 @@ pause | resume | screen | quit   (NAME: a button id or an object name)";
 		}
 	}
 
+	static void Frames(int count)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 1; i <= count; i++)
+		{
+			Host.RunFrame();
+			if (s_realTime) System.Threading.Thread.Sleep(Math.Max(0, (int)(i * 1000 / 60 - clock.ElapsedMilliseconds)));
+		}
+	}
+
+	static void Seconds(float seconds) => Frames((int)Math.Round(seconds * 60));
+
 	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
 	/// <summary>An active button with this id, else an object of this name (active ones first).</summary>
@@ -110,7 +127,7 @@ pause | resume | screen | quit   (NAME: a button id or an object name)";
 	public static void Tap(Vector2 world, float seconds)
 	{
 		Touch(world, TouchPhase.Began);
-		if (seconds > 0) { Touch(world, TouchPhase.Stationary); Host.RunSeconds(seconds); }
+		if (seconds > 0) { Touch(world, TouchPhase.Stationary); Seconds(seconds); }
 		Touch(world, TouchPhase.Ended);
 	}
 

@@ -80,7 +80,7 @@ public class GameJobTests : SceneTest
 		LoadGame();
 		Run("tap btn_info");
 		Assert.Equal("OPopupAbout", Popups);
-		Assert.Equal("One Wheel 1.0 - Rentelor Studio", Label("lblAbout"));
+		Assert.Equal(OGConstant.AppDisplayName + " " + OGConstant.AppVersion + " - " + OGConfig.companyName, Label("lblAbout"));
 		Run("tap btn_home");
 		Assert.Equal("OPopupTitle", Popups);
 		Assert.True(Rider.IsGameOver && Rider.m_bStartScreen);
@@ -199,7 +199,7 @@ public class GameJobTests : SceneTest
 		Run("tap btn_share");
 		Run("tap btn_share");
 		Assert.True(File.Exists(Path.Combine(Host.DataPath, "OGNativeShare_screenshot.png")));
-		Assert.True(Logged("share msg: Keep Calm and Unicycle On! Beat my distance of 5 in One Wheel"));
+		Assert.True(Logged("share msg: " + string.Format(OGConstant.SocialShareMsg, 5)));
 		Assert.Equal(1, Count("TagEvent [Result Shared]"));
 		Run("tap btn_rateus");
 		Run("tap btn_rateus");
