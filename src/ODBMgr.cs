@@ -7,11 +7,6 @@ using System;
 /// </summary>
 public class ODBMgr : Singleton<ODBMgr>
 {
-	public int getInt(string key)
-	{
-		return getInt(key, 0);
-	}
-
 	public int getInt(string key, int defaultValue)
 	{
 		return PlayerPrefs.GetInt(key, defaultValue);

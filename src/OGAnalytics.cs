@@ -8,7 +8,8 @@ using WellFired.Analytics;
 /// <summary>
 /// OGAnalytics. Tags sessions, events and screens through Localytics. The usage and player
 /// statistics (db) are kept as JSON in persistentDataPath and saved after each session and tag
-/// call; only their bucketed ("Intervaled") values are reported.
+/// call. Events report the counts and times by their bucketed ("Intervaled") values, and the
+/// characters unlocked and the last game's score, character and new-highscore flag as they are.
 /// </summary>
 public class OGAnalytics : Singleton<OGAnalytics>, IOGAnalytics
 {
@@ -17,7 +18,7 @@ public class OGAnalytics : Singleton<OGAnalytics>, IOGAnalytics
     private bool m_enableLogging = false;
 
     // read-only properties (the Intervaled values) are left out of the file
-    private static readonly JsonSerializerOptions s_jsonOptions = new JsonSerializerOptions
+    private static readonly JsonSerializerOptions _jsonOptions = new JsonSerializerOptions
     {
         IncludeFields = true,
         IgnoreReadOnlyProperties = true,
@@ -150,7 +151,7 @@ public class OGAnalytics : Singleton<OGAnalytics>, IOGAnalytics
         {
             try
             {
-                db = JsonSerializer.Deserialize<AnalyticsDb>(File.ReadAllText(DbPath), s_jsonOptions);
+                db = JsonSerializer.Deserialize<AnalyticsDb>(File.ReadAllText(DbPath), _jsonOptions);
             }
             catch (Exception e)
             {
@@ -164,7 +165,7 @@ public class OGAnalytics : Singleton<OGAnalytics>, IOGAnalytics
 
     private void SaveDb()
     {
-        File.WriteAllText(DbPath, JsonSerializer.Serialize(db, s_jsonOptions));
+        File.WriteAllText(DbPath, JsonSerializer.Serialize(db, _jsonOptions));
     }
 
     private void Log(string msg)

@@ -15,8 +15,6 @@ public class OGCrossSell : Singleton<OGCrossSell>, IOGCrossSell
 
     private string m_sku;
     private string m_serverHost;
-    private string m_environment;
-    private bool m_isPortrait;
 
     private GameDBModel m_dbModel;
     private GameCCModel m_ccModel;
@@ -28,6 +26,8 @@ public class OGCrossSell : Singleton<OGCrossSell>, IOGCrossSell
     private CrossApp m_shownApp;
     private GameObject m_fullAdBackground;
     private GameObject m_fullAd;
+    // a touch began while the full ad was up
+    private bool m_touchBegan;
 
     public void EnableLogging(bool enableLogging)
     {
@@ -38,15 +38,13 @@ public class OGCrossSell : Singleton<OGCrossSell>, IOGCrossSell
     {
         m_sku = sku;
         m_serverHost = serverHost;
-        m_environment = environment;
-        m_isPortrait = isPortrait;
 
         // the state kept between runs
         m_dbModel = new GameDBModel();
         m_dbModel.fromHashTable(OGDataStoreMgr.Instance.loadDSModelFromDisk<GameDBModel>());
 
         if (m_enableLogging)
-            Debug.Log("OGCrossSell Init sku: " + m_sku + " server: " + m_serverHost + " environment: " + m_environment + " portrait: " + m_isPortrait
+            Debug.Log("OGCrossSell Init sku: " + m_sku + " server: " + m_serverHost + " environment: " + environment + " portrait: " + isPortrait
                       + " first app open: " + m_dbModel.isFirstAppOpen + " last build: " + m_dbModel.buildNumber);
 
         m_dbModel.isFirstAppOpen = false;
@@ -160,8 +158,6 @@ public class OGCrossSell : Singleton<OGCrossSell>, IOGCrossSell
         m_fullAd = null;
         m_fullAdBackground = null;
     }
-
-    private bool m_touchBegan;
 
     void Update()
     {

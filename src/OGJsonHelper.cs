@@ -12,13 +12,13 @@ using System.Text.Json;
 /// </summary>
 public static class OGJsonHelper
 {
-    private static readonly JsonWriterOptions writerOptions = new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+    private static readonly JsonWriterOptions _writerOptions = new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
     public static string jsonEncode(object json)
     {
         using (MemoryStream stream = new MemoryStream())
         {
-            using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, writerOptions))
+            using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, _writerOptions))
             {
                 writeValue(writer, json);
             }

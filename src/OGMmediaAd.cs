@@ -3,7 +3,6 @@ using UnityEngine;
 public class OGMmediaAd : Singleton<OGMmediaAd>, IOGMmediaAd
 {
     private string m_bannerApId;
-    private string m_rectangleApId;
     private string m_interstitialApId;
 
     private bool m_enableLogging = false;
@@ -15,21 +14,22 @@ public class OGMmediaAd : Singleton<OGMmediaAd>, IOGMmediaAd
 
     public void Init(string iOSBannerApId, string iOSRectangleApId, string iOSInterstitialApId, string androidBannerApId, string androidRectangleApId, string androidInterstitialApId, bool enableAutoRefresh = true, int autoRefreshRateInSecs = 45)
     {
+        string rectangleApId;
         if (Application.platform == RuntimePlatform.Android)
         {
             m_bannerApId = androidBannerApId;
-            m_rectangleApId = androidRectangleApId;
+            rectangleApId = androidRectangleApId;
             m_interstitialApId = androidInterstitialApId;
         }
         else
         {
             m_bannerApId = iOSBannerApId;
-            m_rectangleApId = iOSRectangleApId;
+            rectangleApId = iOSRectangleApId;
             m_interstitialApId = iOSInterstitialApId;
         }
 
         if (m_enableLogging)
-            Debug.Log("OGMmediaAd Init banner: " + m_bannerApId + " rectangle: " + m_rectangleApId + " interstitial: " + m_interstitialApId);
+            Debug.Log("OGMmediaAd Init banner: " + m_bannerApId + " rectangle: " + rectangleApId + " interstitial: " + m_interstitialApId);
 
         MmediaAdAgent.initialize(m_bannerApId);
         MmediaAdAgent.setAutoRefresh(enableAutoRefresh, autoRefreshRateInSecs);

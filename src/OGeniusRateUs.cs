@@ -101,7 +101,6 @@ public class OGeniusRateUs : MonoBehaviour {
 			if(OInputMgr.Instance.isTouch() && OInputMgr.Instance.isSpriteTouch(m_objectContainer))
 			{
 				LeanTween.cancel(gameObject);
-				LeanTween.cancel(m_objectHand);
 				m_lblRateUs.UpdateLabel(m_sRateUs);
 				StartingPoint = m_RateUsStars[0].gameObject.transform.position;
 				EndingPoint = OInputMgr.Instance.getTouchPos();
@@ -127,7 +126,7 @@ public class OGeniusRateUs : MonoBehaviour {
 			
 			if(OInputMgr.Instance.isTouchUp() && OInputMgr.Instance.isSpriteTouch(m_objectContainer))
 			{
-				
+				LeanTween.cancel(m_objectHand);
 				
 				// The last star's isDisable() result picks between the five-star path and the
 				// thank-you path.

@@ -157,7 +157,7 @@ public class PluginJobTests2 : SceneTest
 		Host.Quit();
 		Host.Reset();
 		LoadSamples();
-		Assert.Equal(1, ODBMgr.Instance.getInt(OAdBannerMgr.AD_BANNER_CLICK_COUNT_INMOBI));
+		Assert.Equal(1, ODBMgr.Instance.getInt(OAdBannerMgr.AD_BANNER_CLICK_COUNT_INMOBI, 0));
 		OAdBannerMgr.Instance.InitAd();
 		OAdBannerMgr.Instance.ShowAdTop();
 		Assert.Equal(0, Count("AndroidJavaObject"));
