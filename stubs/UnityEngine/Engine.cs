@@ -306,8 +306,8 @@ namespace UnityEngine
 
 		static readonly Assembly s_engine = typeof(Engine).Assembly;
 
-		/// <summary>Engine data is copied whole; a script's serialized fields (public or
-		/// [SerializeField]) are copied, its private state starts anew, as Unity serializes it.</summary>
+		/// <summary>Engine data is copied whole; a script's serialized (public) fields are copied,
+		/// its private state starts anew, as Unity serializes it.</summary>
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
 			for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
@@ -317,7 +317,7 @@ namespace UnityEngine
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					bool engine = t.Assembly == s_engine;
 					if (engine && t == typeof(Transform) && (f.Name == "m_parent")) continue;
-					if (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					if (!engine && !f.IsPublic) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 			}

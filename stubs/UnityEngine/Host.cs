@@ -12,11 +12,11 @@ namespace UnityEngine.StandIn
 	public static class Host
 	{
 		public static string DataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
-		public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+		public static string ResourcesPath { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static RuntimePlatform Platform { get; set; } = RuntimePlatform.LinuxEditor;
 		public static bool IsPlaying { get; set; } = true;
-		public static int ScreenWidth { get; set; } = 640;
-		public static int ScreenHeight { get; set; } = 1136;
+		public static int ScreenWidth { get; } = 640;
+		public static int ScreenHeight { get; } = 1136;
 		public static bool EchoLogs { get; set; } = true;
 		public static readonly List<string> Logs = new List<string>();
 		public static readonly List<string> OpenedUrls = new List<string>();
@@ -74,8 +74,8 @@ namespace UnityEngine.StandIn
 		public static void SendCollision(GameObject a, GameObject b, Vector2 point)
 		{
 			var contact = new[] { new ContactPoint2D { point = point } };
-			Engine.SendTo(a, "OnCollisionEnter2D", new Collision2D { gameObject = b, collider = b.GetComponent<Collider2D>(), contacts = contact });
-			Engine.SendTo(b, "OnCollisionEnter2D", new Collision2D { gameObject = a, collider = a.GetComponent<Collider2D>(), contacts = contact });
+			Engine.SendTo(a, "OnCollisionEnter2D", new Collision2D { gameObject = b, contacts = contact });
+			Engine.SendTo(b, "OnCollisionEnter2D", new Collision2D { gameObject = a, contacts = contact });
 		}
 
 		/// <summary>OnTriggerEnter2D to both objects, each given the other's collider.</summary>

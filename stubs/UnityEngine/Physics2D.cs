@@ -81,24 +81,19 @@ namespace UnityEngine
 	public struct ContactPoint2D
 	{
 		public Vector2 point { get; set; }
-		public Vector2 normal { get; set; }
 	}
 
 	public class Collision2D
 	{
 		public GameObject gameObject { get; set; }
 		public Transform transform => gameObject?.transform;
-		public Collider2D collider { get; set; }
 		public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
 	}
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; set; }
-		public Vector2 point { get; set; }
 		public float distance { get; set; }
-		public Transform transform => collider?.transform;
-		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
 
 	public static class Physics2D
@@ -116,7 +111,7 @@ namespace UnityEngine
 				Bounds b = c.bounds;
 				float tMin = 0, tMax = distance;
 				if (!Slab(origin.x, d.x, b.min.x, b.max.x, ref tMin, ref tMax) || !Slab(origin.y, d.y, b.min.y, b.max.y, ref tMin, ref tMax)) continue;
-				hits.Add(new RaycastHit2D { collider = c, distance = tMin, point = origin + d * tMin });
+				hits.Add(new RaycastHit2D { collider = c, distance = tMin });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}

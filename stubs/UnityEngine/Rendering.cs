@@ -18,8 +18,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material m_material;
-		public bool enabled { get; set; } = true;
-		public Material material { get { return m_material ?? (m_material = new Material()); } set { m_material = value; } }
+		public Material material => m_material ?? (m_material = new Material());
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
 	}
@@ -170,9 +169,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text { get; set; } = "";
-		public Color color { get; set; } = Color.white;
-		public int fontSize { get; set; }
-		public TextAnchor anchor { get; set; }
 	}
 
 	public class GUIText : Behaviour
@@ -182,8 +178,7 @@ namespace UnityEngine
 		public int fontSize { get; set; }
 		public TextAlignment alignment { get; set; }
 		public TextAnchor anchor { get; set; }
-		public Material material { get; set; } = new Material();
-		public Color color { get; set; } = Color.white;
+		public Material material { get; private set; } = new Material();
 	}
 
 	public class ParticleSystem : Component
@@ -192,7 +187,6 @@ namespace UnityEngine
 		public bool enableEmission { get; set; } = true;
 		public float emissionRate { get; set; } = 10f;
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 		public void Clear() { }
 	}
 

@@ -86,10 +86,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow
+		Return = 13, Escape = 27, Space = 32
 	}
 
 	/// <summary>The input as the editor gives it: mouse button 0, keys, and the host's touches.</summary>
@@ -141,7 +138,6 @@ namespace UnityEngine
 	{
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; }
-		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
 	}
 
 	/// <summary>The assets the host registered, or a text file of the project's Resources folder.</summary>
@@ -187,7 +183,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { DeleteKey(key); Data.ints[key] = value; }
 		public static void SetString(string key, string value) { DeleteKey(key); Data.strings[key] = value; }
 		public static void DeleteKey(string key) { Data.ints.Remove(key); Data.strings.Remove(key); }
-		public static void DeleteAll() { s_store = new Store(); }
 		public static void Save() { var data = Data; File.WriteAllText(s_path, JsonSerializer.Serialize(data)); }
 	}
 

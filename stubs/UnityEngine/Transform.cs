@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): Transform, with parent and children and the local
 // and world position, rotation and scale kept consistent. Written for this project.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 m_localPosition;
 		internal Quaternion m_localRotation = Quaternion.identity;
@@ -63,6 +62,5 @@ namespace UnityEngine
 			}
 			Engine.ActivationChanged(gameObject, was);
 		}
-		public IEnumerator GetEnumerator() => new List<Transform>(m_children).GetEnumerator();
 	}
 }

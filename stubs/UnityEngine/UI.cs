@@ -5,13 +5,10 @@ namespace UnityEngine.UI
 	public class Text : Behaviour
 	{
 		public string text { get; set; } = "";
-		public Color color { get; set; } = Color.white;
-		public int fontSize { get; set; } = 14;
 	}
 
 	public class Image : Behaviour
 	{
 		public Color color { get; set; } = Color.white;
-		public Sprite sprite { get; set; }
 	}
 }
