@@ -85,7 +85,7 @@ public class LTDescr
 }
 
 /// <summary>
-/// Hidden behaviour on the "~LeanTween" object. The engine's frame loop calls its Update, which
+/// Hidden behaviour on the "LeanTween" object. The engine's frame loop calls its Update, which
 /// advances every tween on scaled time.
 /// </summary>
 class LeanTweenRunner : MonoBehaviour
@@ -122,7 +122,7 @@ public static class LeanTween
 		get
 		{
 			if (s_runner == null)
-				s_runner = new GameObject("~LeanTween").AddComponent<LeanTweenRunner>();
+				s_runner = new GameObject("LeanTween").AddComponent<LeanTweenRunner>();
 			return s_runner;
 		}
 	}

@@ -152,7 +152,7 @@ namespace UnityEngine
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				Debug.LogError("StartCoroutine: '" + owner.name + "' is not active, so no coroutine can run on it");
 				return null;
 			}
 			var co = new Coroutine { m_owner = owner };

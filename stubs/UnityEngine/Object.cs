@@ -85,7 +85,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
+				if (req.Required != null && GetComponent(req.Required) == null) AddComponent(req.Required);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
 			m_components.Add(c);
@@ -117,7 +117,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (var b in m_components.OfType<MonoBehaviour>().ToArray())
 				received |= Engine.Invoke(b, methodName, value, true);
-			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			if (!received) Debug.LogError("SendMessage: no script on '" + name + "' has a method " + methodName);
 		}
 
 		public static GameObject Find(string name) => Engine.Objects(false).FirstOrDefault(g => g.name == name);
