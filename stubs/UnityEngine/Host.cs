@@ -1,7 +1,7 @@
 // The host side of the Unity stand-in, kept apart from Unity's own surface: what the Unity editor
 // and the device would do. It runs frames, feeds input, sends contacts and pauses, registers the
-// prefabs that Resources.Load returns, sets the data folder and the platform, and reads back what
-// was drawn and logged. Written for this project.
+// prefabs that Resources.Load returns, sets the data folder, the platform and the Java bridge's
+// answers, and reads back what was drawn and logged. Written for this project.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,13 +22,17 @@ namespace UnityEngine.StandIn
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static IReadOnlyList<Exception> Exceptions => Engine.s_exceptions;
 		internal static readonly Dictionary<string, Object> Prefabs = new Dictionary<string, Object>();
+		/// <summary>What AndroidJavaObject.Call&lt;T&gt; answers, by method name; a method not here
+		/// answers the type's default.</summary>
+		public static readonly Dictionary<string, object> JavaAnswers = new Dictionary<string, object>();
 
-		/// <summary>Clears the scene, the prefabs, time, input and what was logged; the data
-		/// folder's files stay, and PlayerPrefs is read from it again.</summary>
+		/// <summary>Clears the scene, the prefabs, the Java answers, time, input and what was logged;
+		/// the data folder's files stay, and PlayerPrefs is read from it again.</summary>
 		public static void Reset()
 		{
 			Engine.Clear();
 			Prefabs.Clear();
+			JavaAnswers.Clear();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Forget();

@@ -216,7 +216,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>The device's Java bridge: a plain stand-in that logs each call and answers a typed
-	/// call with the type's default.</summary>
+	/// call with the answer the host set for that method name in Host.JavaAnswers, else with the
+	/// type's default.</summary>
 	public class AndroidJavaObject
 	{
 		readonly string m_className;
@@ -227,6 +228,10 @@ namespace UnityEngine
 		}
 		public void Call(string methodName, params object[] args) =>
 			Debug.Log("AndroidJavaObject :: " + m_className + "." + methodName + "(" + string.Join(", ", args ?? new object[0]) + ")");
-		public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
+		public T Call<T>(string methodName, params object[] args)
+		{
+			Call(methodName, args);
+			return Host.JavaAnswers.TryGetValue(methodName, out object answer) ? (T)answer : default(T);
+		}
 	}
 }
