@@ -1,7 +1,7 @@
 // The host side of the Unity stand-in, kept apart from Unity's own surface: what the Unity editor
 // and the device would do. It runs frames, feeds input, sends contacts and pauses, registers the
-// prefabs that Resources.Load returns, sets the data folder and the platform, and reads back what
-// was drawn and logged. Written for this project.
+// prefabs that Resources.Load returns, sets the data folder, the platform and the Java bridge's
+// answers, and reads back what was drawn and logged. Written for this project.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,23 +12,27 @@ namespace UnityEngine.StandIn
 	public static class Host
 	{
 		public static string DataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
-		public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+		public static string ResourcesPath { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static RuntimePlatform Platform { get; set; } = RuntimePlatform.LinuxEditor;
 		public static bool IsPlaying { get; set; } = true;
-		public static int ScreenWidth { get; set; } = 640;
-		public static int ScreenHeight { get; set; } = 1136;
+		public static int ScreenWidth { get; } = 640;
+		public static int ScreenHeight { get; } = 1136;
 		public static bool EchoLogs { get; set; } = true;
 		public static readonly List<string> Logs = new List<string>();
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static IReadOnlyList<Exception> Exceptions => Engine.s_exceptions;
 		internal static readonly Dictionary<string, Object> Prefabs = new Dictionary<string, Object>();
+		/// <summary>What AndroidJavaObject.Call&lt;T&gt; answers, by method name; a method not here
+		/// answers the type's default.</summary>
+		public static readonly Dictionary<string, object> JavaAnswers = new Dictionary<string, object>();
 
-		/// <summary>Clears the scene, the prefabs, time, input and what was logged; the data
-		/// folder's files stay, and PlayerPrefs is read from it again.</summary>
+		/// <summary>Clears the scene, the prefabs, the Java answers, time, input and what was logged;
+		/// the data folder's files stay, and PlayerPrefs is read from it again.</summary>
 		public static void Reset()
 		{
 			Engine.Clear();
 			Prefabs.Clear();
+			JavaAnswers.Clear();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Forget();
@@ -74,8 +78,8 @@ namespace UnityEngine.StandIn
 		public static void SendCollision(GameObject a, GameObject b, Vector2 point)
 		{
 			var contact = new[] { new ContactPoint2D { point = point } };
-			Engine.SendTo(a, "OnCollisionEnter2D", new Collision2D { gameObject = b, collider = b.GetComponent<Collider2D>(), contacts = contact });
-			Engine.SendTo(b, "OnCollisionEnter2D", new Collision2D { gameObject = a, collider = a.GetComponent<Collider2D>(), contacts = contact });
+			Engine.SendTo(a, "OnCollisionEnter2D", new Collision2D { gameObject = b, contacts = contact });
+			Engine.SendTo(b, "OnCollisionEnter2D", new Collision2D { gameObject = a, contacts = contact });
 		}
 
 		/// <summary>OnTriggerEnter2D to both objects, each given the other's collider.</summary>
