@@ -220,7 +220,8 @@ public class GameJobTests : SceneTest
 		Run("tap btn_home");
 		Assert.Equal("OPopupTitle", Popups);
 		Assert.True(Logged("TagScreen [Home]"));
-		Assert.True(Logged("showBannerAd()") || Active("OGCrossSellFullAd"));
+		// The first visit home hands the cross-sell games on; their images are not ready yet.
+		Assert.True(Logged("showBannerAd()") && !Active("OGCrossSellFullAd"));
 	}
 
 	[Fact]

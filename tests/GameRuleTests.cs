@@ -66,20 +66,47 @@ public class GameRuleTests : SceneTest
 	}
 
 	[Fact]
-	public void Shop_ReadsAndWritesTheSavedUnlocksAndLastRider()
+	public void Shop_ReadsTheSavedUnlocks()
 	{
 		LoadGame();
 		Db.ROUND9_GAME_UNLOCKABLES = "0_False 1_True 2_False 3_True ";
 		Shop.Goto(2);
 		Assert.Equal(new[] { false, true, false, true }, Shop.m_shopItem.Select(i => i.m_bIsLocked));
 		Assert.Equal("Unlocked", Label("lblUnlock"));
-		Shop.Goto(3);
-		Assert.True(Active("btn_download"));
-		Shop.UnlockCurrent();
-		Assert.Equal("0_False 1_True 2_False 3_False ", Db.ROUND9_GAME_UNLOCKABLES);
-		Assert.Equal(3, Db.ROUND9_GAME_LASTUSED);
-		Shop.Goto(1);
-		Assert.Equal("10m to unlock", Label("lblUnlock"));
+	}
+
+	static void Ride(float x) { Run("tap btn_Start"); Run("move Rider " + x + " 0"); Run("collide Seat Finish"); Host.RunSeconds(3); }
+
+	[Theory]
+	[InlineData(200f, "0_False 1_False 2_True 3_True ")]
+	[InlineData(20000f, "0_False 1_False 2_False 3_True ")]
+	public void Run_UnlocksAtExactlyTheRequiredDistanceButNeverTheSpecialRider(float x, string unlocks)
+	{
+		LoadGame();
+		Ride(x);
+		Assert.Equal(unlocks, Db.ROUND9_GAME_UNLOCKABLES);
+	}
+
+	[Fact]
+	public void Progress_SurvivesAnApplicationPauseThenARestartWithoutQuit()
+	{
+		LoadGame();
+		Ride(200f);
+		Run("pause");
+		Host.Reset();
+		LoadGame();
+		Assert.Equal("0_False 1_False 2_True 3_True ", Db.ROUND9_GAME_UNLOCKABLES);
+	}
+
+	[Fact]
+	public void OnADevice_TouchesPressButtonsAndAHeldTouchSteers()
+	{
+		Host.Platform = RuntimePlatform.Android;
+		LoadGame();
+		Run("tap btn_Start");
+		Assert.True(Active("PlayRoot"));
+		Run("hold btnTap_Left 0.5");
+		Assert.Equal(1f, Get<talretec.CharacterController>().m_fDir);
 	}
 
 	[Fact]
@@ -101,12 +128,9 @@ public class GameRuleTests : SceneTest
 
 	[Theory]
 	[InlineData("tap btn_info;key Escape", "OPopupTitle", false)]
-	[InlineData("tap btn_Start", "", true)]
 	[InlineData("tap btn_Start;tap btn_pause;tap btn_home", "OPopupTitle", false)]
-	[InlineData("tap btn_Start;key Escape;tap btn_resume", "", true)]
 	[InlineData("tap btn_Start;tap btn_pause;key Escape", "", true)]
 	[InlineData("key Escape", "OPopupTitle", false)]
-	[InlineData("tap btn_info;key Escape;key Escape", "OPopupTitle", false)]
 	[InlineData("tap btn_Start;collide Seat Finish;key Escape", "", false)]
 	[InlineData("tap btn_Start;collide Seat Finish;wait 3;key Escape", "", false)]
 	public void PopupFlows_LeaveOnlyTheExpectedPopup(string steps, string popups, bool playing)

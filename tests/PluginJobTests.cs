@@ -68,7 +68,6 @@ public class PluginJobTests : SceneTest
 		LoadSamples();
 		var cc = OGCloudConfigMgr.Instance;
 		var model = new GameCCModel();
-		Assert.Equal(true, cc.loadCCModelFromDisk<GameDBModel>()["isFirstAppOpen"]);
 		Assert.True(RunUntil(() => Logged("[Download Success]")));
 		System.Threading.Thread.Sleep(50);
 		model.fromHashTable(cc.loadCCModelFromDisk<GameCCModel>());

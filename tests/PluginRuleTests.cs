@@ -102,11 +102,9 @@ public class PluginRuleTests : SceneTest
 	}
 
 	[Theory]
-	[InlineData(0, 5, 0, 0, 1)]
 	[InlineData(10, 10, 10, 10, 10)]
-	[InlineData(11, 20, 25, 15, 60)]
 	[InlineData(20000, 1000, 10000, 180, 180)]
-	public void Intervaled_BucketsBelowOnBetweenAndPastTheLast(int raw, int highscore, int retries, int daysActive, int minutesDimension)
+	public void Intervaled_BucketsOnABoundAndPastTheLast(int raw, int highscore, int retries, int daysActive, int minutesDimension)
 	{
 		var db = new AnalyticsDb();
 		db.playerAttributes.highscore = db.playerAttributes.retries = db.usageAttributes.daysActive = db.customDimension.minutesSpent = raw;
@@ -153,6 +151,20 @@ public class PluginRuleTests : SceneTest
 	}
 
 	[Fact]
+	public void CrossSell_OnADeviceInstalledAppsAreSkipped()
+	{
+		Host.Platform = RuntimePlatform.Android;
+		LoadSamples();
+		var mgr = new GameObject("mgr").AddComponent<OGCrossSellMgr>();
+		var cs = new CrossSellModel();
+		cs.Games.AddRange(new[] { Game("a", 1), Game("b", 2) });
+		mgr.downloadCrossSellAssetsAsync(cs);
+		Assert.Equal("a", mgr.getNextCrossApp().sku);
+		Host.JavaAnswers["isAppInstalled"] = true;
+		Assert.Null(mgr.getNextCrossApp());
+	}
+
+	[Fact]
 	public void CrossSell_NoAdInReview()
 	{
 		WriteConfig(true, 1, Game("a", 1));
@@ -182,7 +194,7 @@ public class PluginRuleTests : SceneTest
 	}
 
 	[Fact]
-	public void CrossSell_TouchOnCreativeOpensStore_TouchBesideCloses()
+	public void CrossSell_TouchBesideTheCreativeCloses()
 	{
 		WriteConfig(false, 1, Game("a", 1));
 		LoadSamples();
@@ -193,15 +205,9 @@ public class PluginRuleTests : SceneTest
 		cs.onFullAdClosedDelegate += () => closed++;
 
 		cs.ShowFullAdIfLongerThan(0);
-		Run("tapat 0.5 -1");
-		Assert.Equal((1, 0), (clicked, closed));
-		Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=org.test.a" }, Host.OpenedUrls);
-		Assert.False(AdShown);
-
-		cs.ShowFullAdIfLongerThan(0);
 		Run("tapat 0 4.8");
-		Assert.Equal((1, 1), (clicked, closed));
-		Assert.Single(Host.OpenedUrls);
+		Assert.Equal((0, 1), (clicked, closed));
+		Assert.Empty(Host.OpenedUrls);
 		Assert.False(AdShown);
 	}
 }

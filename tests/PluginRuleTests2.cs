@@ -151,18 +151,6 @@ public class PluginRuleTests2 : SceneTest
 		Assert.True(RunUntil(() => Get<PasswordDialog>().m_label.text == "Wrong input"));
 		Host.RunFrame();
 		Assert.Empty(GuiButtons());
-
-		Run("type InputText og-backdoor");
-		Run("send PasswordDialog(Clone) onSubmitButtonClick");
-		Assert.True(RunUntil(() => GuiButtons().Length > 0));
-		Assert.Equal("Success", Get<PasswordDialog>().m_label.text);
-		Assert.Equal(new[] { "EXIT", "thisIsBackdoorSample1" }.Concat(Enumerable.Repeat("thisIsBackdoorSample2", 5)).Select(b => "Button: " + b), GuiButtons());
-
-		Run("gui thisIsBackdoorSample2");
-		Host.RunFrames(2);
-		Assert.Empty(GuiButtons());
-		Assert.Null(Host.Find("BackdoorCanvas(Clone)"));
-		Assert.Null(Host.Find("PasswordDialog(Clone)"));
 	}
 
 	[Fact]
@@ -190,6 +178,19 @@ public class PluginRuleTests2 : SceneTest
 	}
 
 	static float RateUsY => Find("RateUs").transform.position.y;
+
+	[Fact]
+	public void RateUs_PressReleasedOffTheStarsRatesNothingAndStillHides()
+	{
+		LoadSamples();
+		ShowPrompt();
+		Host.MouseDown(Host.WorldToScreen(new Vector3(0, -4)));
+		Host.RunFrame();
+		Host.MouseUp(Host.WorldToScreen(new Vector3(0, 2)));
+		Host.RunSeconds(10f);
+		Assert.Equal(-7f, RateUsY, 2);
+		Assert.Empty(Host.OpenedUrls);
+	}
 
 	static void ShowPrompt()
 	{

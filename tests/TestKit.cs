@@ -51,10 +51,13 @@ public abstract class SceneTest : IDisposable
 		Host.DataPath = Path.Combine(Path.GetTempPath(), "og-tests", Guid.NewGuid().ToString("N"));
 	}
 
+	/// <summary>A script's exception fails the test.</summary>
 	public void Dispose()
 	{
+		var exceptions = Host.Exceptions.ToArray();
 		Host.Reset();
 		try { Directory.Delete(Host.DataPath, true); } catch (IOException) { }
+		Assert.Empty(exceptions);
 	}
 
 	protected static void LoadGame() { GameScene.Load(OgServer.Url); Host.RunFrames(2); }
