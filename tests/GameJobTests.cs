@@ -203,7 +203,7 @@ public class GameJobTests : SceneTest
 		Assert.Equal(1, Count("TagEvent [Result Shared]"));
 		Run("tap btn_rateus");
 		Run("tap btn_rateus");
-		Assert.Contains("https://play.google.com/store/apps/details?id=com.rentelor.unicycle", Host.OpenedUrls);
+		Assert.Contains(OGConstant.GooglePlayLinkForWeb, Host.OpenedUrls);
 		Assert.Equal(1, Count("TagEvent [Rated Us]"));
 		Run("tap btn_Retry");
 		Assert.Equal(1, OG.analyticsDb.playerAttributes.retries);

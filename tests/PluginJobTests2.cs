@@ -85,7 +85,7 @@ public class PluginJobTests2 : SceneTest
 		Host.RunSeconds(1.5f);
 		Run("tapat 1.6 -4");
 		Host.RunSeconds(2f);
-		Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.rentelor.unicycle" }, Host.OpenedUrls);
+		Assert.Equal(new[] { OGConstant.GooglePlayLinkForWeb }, Host.OpenedUrls);
 		Assert.True(ODBMgr.Instance.getBool("RATING_DONE"));
 		Run("pause");
 		Run("resume");
