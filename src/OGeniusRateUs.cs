@@ -128,6 +128,7 @@ public class OGeniusRateUs : MonoBehaviour {
 			{
 				LeanTween.cancel(m_objectHand);
 				
+				
 				// The last star's isDisable() result picks between the five-star path and the
 				// thank-you path.
 				if (m_RateUsStars[(m_RateUsStars.Length - 1)].isDisable())
