@@ -10,17 +10,12 @@ using Xunit;
 
 public class GameJobTests : SceneTest
 {
-	static GameDb Db => OGDatastore.Instance.gameDb;
-	static MileageSystemManager Shop => Get<MileageSystemManager>();
 	static talretec.CharacterController Rider => Get<talretec.CharacterController>();
 	static AudioSource Bgm => Get<OAudioMgr>().GetComponents<AudioSource>()[0];
 	static AudioSource Sfx => Get<OAudioMgr>().GetComponents<AudioSource>()[1];
-	static string Popups => string.Join(",", UnityEngine.Object.FindObjectsOfType<OPopupScene>().Select(p => p.name));
 	static R9_Chunk[] Chunks => UnityEngine.Object.FindObjectsOfType<R9_Chunk>().OrderBy(c => c.transform.position.x).ToArray();
 	static talretec.Background[] Backgrounds => UnityEngine.Object.FindObjectsOfType<talretec.Background>().OrderBy(b => b.transform.position.x).ToArray();
 	static string Body => Find("Body").GetComponent<SpriteRenderer>().sprite.texture.name;
-
-	static void Crash(float x) { Run("move Rider " + x + " 0"); Run("collide Seat Finish"); Host.RunSeconds(3); }
 
 	static void SaveDb(Action<GameDb> set)
 	{

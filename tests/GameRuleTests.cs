@@ -7,10 +7,6 @@ using Xunit;
 
 public class GameRuleTests : SceneTest
 {
-	static GameDb Db => OGDatastore.Instance.gameDb;
-	static MileageSystemManager Shop => Get<MileageSystemManager>();
-	static string Popups => string.Join(",", UnityEngine.Object.FindObjectsOfType<OPopupScene>().Select(p => p.name));
-
 	[Theory]
 	[InlineData(9.9f, false)]
 	[InlineData(10f, true)]
@@ -75,15 +71,14 @@ public class GameRuleTests : SceneTest
 		Assert.Equal("Unlocked", Label("lblUnlock"));
 	}
 
-	static void Ride(float x) { Run("tap btn_Start"); Run("move Rider " + x + " 0"); Run("collide Seat Finish"); Host.RunSeconds(3); }
-
 	[Theory]
 	[InlineData(200f, "0_False 1_False 2_True 3_True ")]
 	[InlineData(20000f, "0_False 1_False 2_False 3_True ")]
 	public void Run_UnlocksAtExactlyTheRequiredDistanceButNeverTheSpecialRider(float x, string unlocks)
 	{
 		LoadGame();
-		Ride(x);
+		Run("tap btn_Start");
+		Crash(x);
 		Assert.Equal(unlocks, Db.ROUND9_GAME_UNLOCKABLES);
 	}
 
@@ -91,7 +86,8 @@ public class GameRuleTests : SceneTest
 	public void Progress_SurvivesAnApplicationPauseThenARestartWithoutQuit()
 	{
 		LoadGame();
-		Ride(200f);
+		Run("tap btn_Start");
+		Crash(200f);
 		Run("pause");
 		Host.Reset();
 		LoadGame();

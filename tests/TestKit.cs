@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
+using talretec;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -71,6 +72,13 @@ public abstract class SceneTest : IDisposable
 	protected static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>(true);
 	protected static string Label(string name) => Find(name).GetComponent<TextMesh>().text;
 	protected static bool Active(string name) => Host.Find(name, false) != null;
+	protected static GameDb Db => OGDatastore.Instance.gameDb;
+	protected static MileageSystemManager Shop => Get<MileageSystemManager>();
+	protected static string Popups => string.Join(",", UnityEngine.Object.FindObjectsOfType<OPopupScene>().Select(p => p.name));
+
+	/// <summary>The rider at x crashes; the result sequence runs to its end.</summary>
+	protected static void Crash(float x) { Run("move Rider " + x + " 0"); Run("collide Seat Finish"); Host.RunSeconds(3); }
+
 	protected static bool Logged(string text) { lock (Host.Logs) return Host.Logs.Any(l => l.Contains(text)); }
 	protected static int Count(string text) { lock (Host.Logs) return Host.Logs.Count(l => l.Contains(text)); }
 
