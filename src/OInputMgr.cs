@@ -86,11 +86,15 @@ public class OInputMgr : Singleton<OInputMgr>
 
 	/// <summary>
 	/// True when there is a touch, held or released this frame, whose world point is inside an
-	/// enabled 2D collider on go.
+	/// enabled 2D collider on go. While the cross-sell full ad is up, only the ad is touched.
 	/// </summary>
 	public bool isSpriteTouch(GameObject go)
 	{
 		if (getTouchCount() == 0)
+			return false;
+
+		GameObject fullAd = GameObject.Find("OGCrossSellFullAd");
+		if (fullAd != null && fullAd != go)
 			return false;
 
 		Vector2 point = getTouchPos();

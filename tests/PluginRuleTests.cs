@@ -210,4 +210,20 @@ public class PluginRuleTests : SceneTest
 		Assert.Empty(Host.OpenedUrls);
 		Assert.False(AdShown);
 	}
+
+	[Fact]
+	public void CrossSell_TheFullAdOnTheTitleTakesTheTouchFromTheButtonBeneath()
+	{
+		WriteConfig(false, 1, Game("a", 1));
+		LoadGame();
+		Assert.True(AppsReady());
+		Restart();
+		Assert.True(AdShown);
+		Run("tap btn_Start");
+		Assert.True(Logged("OnAdClicked()"));
+		Assert.Equal("OPopupTitle", Popups);
+		Assert.False(AdShown);
+		Run("tap btn_Start");
+		Assert.True(Active("PlayRoot"));
+	}
 }
