@@ -26,6 +26,8 @@ public class OGCrossSell : Singleton<OGCrossSell>, IOGCrossSell
     private CrossApp m_shownApp;
     private GameObject m_fullAdBackground;
     private GameObject m_fullAd;
+    // the full ad's object, which OInputMgr lets alone take a touch while it is up
+    public const string FullAdName = "OGCrossSellFullAd";
     // a touch began while the full ad was up
     private bool m_touchBegan;
 
@@ -138,7 +140,7 @@ public class OGCrossSell : Singleton<OGCrossSell>, IOGCrossSell
         m_fullAdBackground = OFullscreenSprite.InstantiateFullscreenSprite("OGCrossSellFullAdBackground", new Color(0f, 0f, 0f, 0.75f), layer, 0);
         m_fullAdBackground.transform.position = pos;
 
-        m_fullAd = new GameObject("OGCrossSellFullAd");
+        m_fullAd = new GameObject(FullAdName);
         SpriteRenderer spriteRenderer = m_fullAd.AddComponent<SpriteRenderer>();
         spriteRenderer.sprite = app.adcreative.sprite;
         spriteRenderer.sortingLayerName = layer;

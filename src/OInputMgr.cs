@@ -93,7 +93,7 @@ public class OInputMgr : Singleton<OInputMgr>
 		if (getTouchCount() == 0)
 			return false;
 
-		GameObject fullAd = GameObject.Find("OGCrossSellFullAd");
+		GameObject fullAd = GameObject.Find(OGCrossSell.FullAdName);
 		if (fullAd != null && fullAd != go)
 			return false;
 
