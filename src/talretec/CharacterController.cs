@@ -335,11 +335,11 @@ namespace talretec{
 
 			if(!bIsLeft)
 			{
-				m_particleDirt.transform.localRotation = Quaternion.Euler(-60, 270, -m_particleDirt.transform.parent.localRotation.z);
+				m_particleDirt.transform.localRotation = Quaternion.Euler(-60, 270, -m_particleDirt.transform.parent.localEulerAngles.z);
 			}
 			else
 			{
-				m_particleDirt.transform.localRotation = Quaternion.Euler(-120, 270, -m_particleDirt.transform.parent.localRotation.z);
+				m_particleDirt.transform.localRotation = Quaternion.Euler(-120, 270, -m_particleDirt.transform.parent.localEulerAngles.z);
 			}
 			m_particleDirt.Play();
 			m_wheelJoint.motor = m_jointMotor;

@@ -89,7 +89,8 @@ namespace talretec{
 		/// <summary>
 		/// Unlocks in array order. It keeps going through items whose required distance is met and
 		/// stops at the first locked item it cannot reach. That item's goal is then shown, for
-		/// example "300m to unlock", and null is returned.
+		/// example "300m to unlock", and null is returned, unless this call unlocked an item: then
+		/// that one is returned and "Unlocked!" stays.
 		/// </summary>
 		public CharacterShopItem didUnlockSomething(float score, OButton unlockButton, OLabel unlockLabel)
 		{
@@ -105,6 +106,7 @@ namespace talretec{
 				{
 
 					m_shopItem[i].m_bIsLocked = false;
+					unlockedShop = m_shopItem[i];
 
 					int charactersUnlocked = i;
 
@@ -143,6 +145,9 @@ namespace talretec{
 				}
 				else if(m_shopItem[i].m_bIsLocked && !m_shopItem[i].m_bIsSpecial)
 				{
+					if(unlockedShop != null)
+						return unlockedShop;
+
 					unlockButton.isDisabled = true;
 					unlockLabel.UpdateLabel(m_shopItem[i].m_fMileageRequired+"m to unlock");
 					unlockButton.GetComponent<SpriteRenderer>().sprite = m_shopItem[i].m_sprPreview;
@@ -153,7 +158,10 @@ namespace talretec{
 			}
 
 			// Reached only when no non-special item is still locked after the loop. The label is
-			// hidden and null is returned.
+			// hidden and null is returned, unless this call unlocked an item.
+			if(unlockedShop != null)
+				return unlockedShop;
+
 			unlockLabel.gameObject.SetActive(false);
 
 			return null;

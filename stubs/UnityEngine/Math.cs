@@ -70,6 +70,13 @@ namespace UnityEngine
 			return qy * qx * qz;
 		}
 
+		/// <summary>The angles Euler takes back, each in 0..360 degrees.</summary>
+		public Vector3 eulerAngles => new Vector3(
+			Degrees(Math.Asin(Math.Clamp(2.0 * (w * x - y * z), -1.0, 1.0))),
+			Degrees(Math.Atan2(2.0 * (w * y + x * z), 1.0 - 2.0 * (x * x + y * y))),
+			Degrees(Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (x * x + z * z))));
+		static float Degrees(double radians) => (float)((radians * 180.0 / Math.PI + 360.0) % 360.0);
+
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
