@@ -66,11 +66,8 @@ public class HUDFPS : MonoBehaviour
 			accum = 0;
 			frames = 0;
 			
-			n[currFPSCounter] = fpsBuffers;
-			
 			totalFPS += fpsBuffers;
 			currFPSCount ++;
-			currFPSCounter ++;
 			
 			// The text stays "FPS" until three interval readings exist.
 			if (currFPSCount == 3)
@@ -91,10 +88,11 @@ public class HUDFPS : MonoBehaviour
 				string format = "FPS " + aveFPS.ToString("F2");
 				GetComponent<GUIText>().text = format;
 			}
+			// The newest reading goes last: into the next free slot, then into the one the shift
+			// above emptied.
+			n[currFPSCounter] = fpsBuffers;
 			if(currFPSCounter < nFPS-1)
 				currFPSCounter++;
-			else
-				currFPSCounter=0;
 		}
 	}
 }

@@ -90,7 +90,7 @@ public class ODragAndDrop : OStateMachine<ODragAndDrop.State>
         if (m_currentState == State.DRAGSTARTING)
         {
             //check that holdObject is null and matches the current object that we are now dragging, also check that mouse is still down
-            if (OneItemOnly && (HeldObject == null) && OInputMgr.Instance.isTouch() && OInputMgr.Instance.isSpriteTouch(gameObject))
+            if ((!OneItemOnly || HeldObject == null) && OInputMgr.Instance.isTouch() && OInputMgr.Instance.isSpriteTouch(gameObject))
             {
                 //sety the object that is being dragged to HeldObject
                 HeldObject = this;

@@ -172,7 +172,7 @@ public class OFlurryHandler : Singleton<OFlurryHandler>
 		// Sent names accumulate in one comma-separated string, e.g. "A_ONCE,B_ONCE,", and the
 		// whole list is written to ODBMgr on each new name. The name is recorded before sending,
 		// so in the Editor it is marked sent even though nothing goes out.
-		if(!m_sendOnceEvents.Contains(eventMsg))
+		if(!("," + m_sendOnceEvents).Contains("," + eventMsg + ","))
 		{
 			m_sendOnceEvents+=eventMsg+",";
 			ODBMgr.Instance.setString("ANALYTICS_SEND_ONCE_EVENTS",m_sendOnceEvents);
@@ -188,7 +188,7 @@ public class OFlurryHandler : Singleton<OFlurryHandler>
 	public void SendEventOnce(string eventMsg, Hashtable parameters)
 	{
 		eventMsg+="_ONCE";
-		if(!m_sendOnceEvents.Contains(eventMsg))
+		if(!("," + m_sendOnceEvents).Contains("," + eventMsg + ","))
 		{
 			m_sendOnceEvents+=eventMsg+",";
 			ODBMgr.Instance.setString("ANALYTICS_SEND_ONCE_EVENTS",m_sendOnceEvents);
@@ -205,7 +205,7 @@ public class OFlurryHandler : Singleton<OFlurryHandler>
 		// All once-only variants share one list and one suffix, so SendEventOnce("X") followed by
 		// EndTimedEventOnce("X") skips the second call.
 		eventMsg+="_ONCE";
-		if(!m_sendOnceEvents.Contains(eventMsg))
+		if(!("," + m_sendOnceEvents).Contains("," + eventMsg + ","))
 		{
 			m_sendOnceEvents += eventMsg + ",";
 			ODBMgr.Instance.setString("ANALYTICS_SEND_ONCE_EVENTS",m_sendOnceEvents);
@@ -221,7 +221,7 @@ public class OFlurryHandler : Singleton<OFlurryHandler>
 	public void SendTimedEventOnce(string eventMsg, Hashtable parameters)
 	{
 		eventMsg+="_ONCE";
-		if(!m_sendOnceEvents.Contains(eventMsg))
+		if(!("," + m_sendOnceEvents).Contains("," + eventMsg + ","))
 		{
 			m_sendOnceEvents+=eventMsg+",";
 			ODBMgr.Instance.setString("ANALYTICS_SEND_ONCE_EVENTS",m_sendOnceEvents);
@@ -236,7 +236,7 @@ public class OFlurryHandler : Singleton<OFlurryHandler>
 	public void EndTimedEventOnce(string eventMsg)
 	{
 		eventMsg+="_ONCE";
-		if(!m_sendOnceEvents.Contains(eventMsg))
+		if(!("," + m_sendOnceEvents).Contains("," + eventMsg + ","))
 		{
 			m_sendOnceEvents+=eventMsg+",";
 			ODBMgr.Instance.setString("ANALYTICS_SEND_ONCE_EVENTS",m_sendOnceEvents);
@@ -252,7 +252,7 @@ public class OFlurryHandler : Singleton<OFlurryHandler>
 	public void EndTimedEventOnce(string eventMsg, Hashtable parameters)
 	{
 		eventMsg+="_ONCE";
-		if(!m_sendOnceEvents.Contains(eventMsg))
+		if(!("," + m_sendOnceEvents).Contains("," + eventMsg + ","))
 		{
 			m_sendOnceEvents+=eventMsg+",";
 			ODBMgr.Instance.setString("ANALYTICS_SEND_ONCE_EVENTS",m_sendOnceEvents);

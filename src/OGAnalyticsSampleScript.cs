@@ -73,7 +73,7 @@ public class OGAnalyticsSampleScript : MonoBehaviour
     // numOfStars must be between 1 to 5 
     public void OnRatedUs()
     {
-        int numOfStars = Random.Range(1, 5);
+        int numOfStars = Random.Range(1, 6);
         Dictionary<string, string> attributes = new Dictionary<string, string>();
         attributes.Add("numOfStars", System.Convert.ToString(numOfStars));
         OGAnalytics.Instance.TagEventOnlyOnce(OGConstant.EventRatedUs, System.Convert.ToString(numOfStars), attributes);

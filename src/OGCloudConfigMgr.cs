@@ -279,7 +279,7 @@ public class OGCloudConfigMgr : Singleton<OGCloudConfigMgr>
 
     private void downloadCfgFromWebImmed(string path)
     {
-        WebClient wc = new WebClient();
+        using WebClient wc = new WebClient();
         try
         {
             Uri urlPath = new Uri(path);
@@ -504,9 +504,12 @@ public class Asset
         private set;
     }
 
+    private string m_expectedHash;
+
     public Asset(string srcPath, string dstPath, string expectedHash)
     {
         path = dstPath;
+        m_expectedHash = expectedHash;
 
         hash = CalcMD5Hash(path);
 
@@ -535,7 +538,8 @@ public class Asset
 
     private void downloadCompleteCallback(object sender, AsyncCompletedEventArgs e)
     {
-        if (File.Exists(path + ".new"))
+        // A failed download leaves the old file; either way the asset is clean only if the hash matches.
+        if (e.Error == null && File.Exists(path + ".new"))
         {
             if (File.Exists(path))
                 File.Delete(path);
@@ -544,9 +548,9 @@ public class Asset
         }
 
         hash = CalcMD5Hash(path);
-        isDirty = false;
+        isDirty = (hash != m_expectedHash);
 
-        Debug.Log("[Download Success]: " + path);
+        Debug.Log((isDirty ? "[Download Failed]: " : "[Download Success]: ") + path);
     }
 
     private string CalcMD5Hash(string file)

@@ -19,8 +19,10 @@ public class OGCrossSellSample : MonoBehaviour {
                                 "live",
                                 true);
 
-        // register event handlers
+        // register event handlers, once however often this is called
+        OGCrossSell.Instance.onFullAdClosedDelegate -= OnAdClosed;
         OGCrossSell.Instance.onFullAdClosedDelegate += OnAdClosed;
+        OGCrossSell.Instance.onFullAdClickedDelegate -= OnAdClicked;
         OGCrossSell.Instance.onFullAdClickedDelegate += OnAdClicked;
     }
     

@@ -19,7 +19,7 @@ public class OGDatastoreSample : MonoBehaviour {
             {
                 case 0:
                     OGDatastoreSample.OG.db.dbDsVersion = OGDatastoreSample.OGConstant.AppDsVersion;
-                    break;
+                    continue;
             }
 
             OGDatastoreSample.OG.db.dbDsVersion++;

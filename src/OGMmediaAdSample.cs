@@ -24,11 +24,16 @@ public class OGMmediaAdSample : MonoBehaviour {
             45 // Seconds
             );
 
-        // register event handlers
+        // register event handlers, once however often Init is pressed
+        MmediaAdAgent.OnLeaveApplication -= OnBannerClickedLeavingApp;
         MmediaAdAgent.OnLeaveApplication += OnBannerClickedLeavingApp;
+        MmediaAdAgent.OnPresentScreen -= OnBannerClickedLeavingApp;
         MmediaAdAgent.OnPresentScreen += OnBannerClickedLeavingApp;
+        MmediaAdAgent.OnDismissScreen -= OnBannerClickedReturningToApp;
         MmediaAdAgent.OnDismissScreen += OnBannerClickedReturningToApp;
+        MmediaAdAgent.OnPresentScreenInterstitial -= OnInterstitialShowFullPageAd;
         MmediaAdAgent.OnPresentScreenInterstitial += OnInterstitialShowFullPageAd;
+        MmediaAdAgent.OnDismissScreenInterstitial -= OnInterstitialCloseFullPageAd;
         MmediaAdAgent.OnDismissScreenInterstitial += OnInterstitialCloseFullPageAd;
 
         // load and show it first

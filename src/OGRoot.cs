@@ -24,7 +24,7 @@ public class OGRoot : Singleton<OGRoot> {
             {
                 case 0:
                     OG.db.dbDsVersion = OGConstant.AppDsVersion;
-                    break;
+                    continue;
             }
 
             OG.db.dbDsVersion++;

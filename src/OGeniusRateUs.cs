@@ -312,9 +312,9 @@ public class OGeniusRateUs : MonoBehaviour {
 	
 	public void Rate(int rating) {
 		if (rating == 5) {
-			// The URL comes from the remote config key, not the inspector fields, and is used on
-			// every platform.
-			Application.OpenURL (ORemoteConfigMgr.Instance.getString("RATEUS_URL_ANDROID"));
+			// An iPhone opens the inspector's iOS store URL; elsewhere the URL comes from the
+			// remote config key.
+			Application.OpenURL (Application.platform == RuntimePlatform.IPhonePlayer ? RATEUS_URL_IOS : ORemoteConfigMgr.Instance.getString("RATEUS_URL_ANDROID"));
 		} else {
 		}
 	}

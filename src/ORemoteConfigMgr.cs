@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// ORemoteConfigMgr. 
@@ -188,7 +189,7 @@ public class ORemoteConfigMgr : Singleton<ORemoteConfigMgr>
 		if (localDict.Contains("REMOTE_VER"))
 		{
 			float output = 0f;
-			if (float.TryParse((string)localDict["REMOTE_VER"], out output)) return output;
+			if (float.TryParse((string)localDict["REMOTE_VER"], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out output)) return output;
 			string msg = "ORemoteConfigMgr :: Failed to getLocalConfigVer. Parsing failed.";
 			Debug.LogError(msg);
 			OFlurryHandler.Instance.SendCrash(msg, false);
@@ -267,7 +268,7 @@ public class ORemoteConfigMgr : Singleton<ORemoteConfigMgr>
 	}
 	
 	/// <summary>
-	/// float.TryParse uses the current culture's number format when reading table values.
+	/// float.TryParse reads table values with a dot as the decimal point, whatever the device's locale.
 	/// </summary>
 	public float getFloat(string key) 
 	{
@@ -275,7 +276,7 @@ public class ORemoteConfigMgr : Singleton<ORemoteConfigMgr>
 		{
 			string value = (string)m_keysDict[key];
 			float output = 0f;
-			if (float.TryParse(value, out output)) return output;
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out output)) return output;
 			string msg = "ORemoteConfigMgr :: Failed to getFloat for "+key+". Parsing failed.";
 			Debug.LogError(msg);
 			OFlurryHandler.Instance.SendCrash(msg, false);
@@ -292,7 +293,7 @@ public class ORemoteConfigMgr : Singleton<ORemoteConfigMgr>
 		{
 			string value = (string)m_keysDict[key];
 			float output = 0f;
-			if (float.TryParse(value, out output)) return output;
+			if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out output)) return output;
 			string msg = "ORemoteConfigMgr :: Failed to getFloat for "+key+". Parsing failed. Returned defaultValue "+defaultValue+".";
 			Debug.LogError(msg);
 			OFlurryHandler.Instance.SendCrash(msg, false);

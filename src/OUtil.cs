@@ -4,14 +4,14 @@ public class OUtil : MonoBehaviour
 {
 	public static string getByteForTexture(Texture2D photo) 
 	{
-		// Any other texture format returns string.Empty.
+		// The PNG bytes come back as Base64. Any other texture format returns string.Empty.
 		if (photo.format == TextureFormat.Alpha8 || 
 		    photo.format == TextureFormat.ARGB32 || 
 		    photo.format == TextureFormat.RGB24 || 
 		    photo.format == TextureFormat.RGBA32)
 		{
 			byte[] imgBytes = photo.EncodeToPNG();
-			string imgBytesString = System.Text.Encoding.UTF8.GetString(imgBytes); 
+			string imgBytesString = System.Convert.ToBase64String(imgBytes);
 			Debug.Log("OUtil :: getByteForTexture " + imgBytesString);
 			return imgBytesString;
 		}
@@ -37,8 +37,9 @@ public class OUtil : MonoBehaviour
 		result.ReadPixels(new Rect(0, 0, cam.targetTexture.width, cam.targetTexture.height), 0, 0);
 		result.Apply();
 		
-		// Reset so later rendering no longer targets the temporary texture.
+		// Reset so later rendering no longer targets the temporary texture, which is released.
 		RenderTexture.active = null; 
+		Destroy(cam.targetTexture);
 		cam.targetTexture = null;
 		
 		return result;

@@ -86,6 +86,7 @@ public class PasswordDialog : MonoBehaviour {
 
 	void downloadCompleteCallback (object sender, AsyncCompletedEventArgs e)
 	{
+		((WebClient)sender).Dispose();
 		if (e.Error != null) {
 			Debug.Log ("[Download Failed]: " + e.Error.ToString());
 			m_labeltext = "Wrong input";

@@ -41,8 +41,14 @@ public class TSVReader : MonoBehaviour
 		{
 			string[] splits = lines[i].Split('\t');
 			
-			// Every line needs a third type column. bool, int and float are parsed, anything else
-			// stays a string. Add throws on a duplicate key.
+			// A line without a third type column is logged and skipped. bool, int and float are
+			// parsed (float with a dot, whatever the device's locale), anything else stays a
+			// string. Add throws on a duplicate key.
+			if (splits.Length < 3)
+			{
+				Debug.LogError("TSVReader :: " + lines[i] + " is invalid.");
+				continue;
+			}
 			string type = splits[2];
 			if (type == "bool")
 			{
@@ -54,7 +60,7 @@ public class TSVReader : MonoBehaviour
 			}
 			else if (type == "float")
 			{
-				dter.Add(splits[0], float.Parse(splits[1]));
+				dter.Add(splits[0], float.Parse(splits[1], System.Globalization.CultureInfo.InvariantCulture));
 			}
 			else
 				dter.Add(splits[0], splits[1]);

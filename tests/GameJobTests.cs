@@ -31,7 +31,7 @@ public class GameJobTests : SceneTest
 	{
 		SaveDb(db => { db.ROUND9_BGM_TOGGLE = db.ROUND9_SFX_TOGGLE = false; db.ROUND9_GAME_LASTUSED = 2; db.ROUND9_GAME_UNLOCKABLES = "0_False 1_False 2_False 3_True "; });
 		LoadGame();
-		Assert.True(Db.dbDsVersion >= OGConstant.AppDsVersion);
+		Assert.Equal(OGConstant.AppDsVersion, Db.dbDsVersion);
 		foreach (var line in new[] { "loadBannerAd(", "showBannerAd()", "/Games/Live/CloudConfig/unicycle/", "MATBinding :: Init", "Localytics :: OpenSession", "TagScreen [Home]" })
 			Assert.True(Logged(line), line);
 		Assert.Equal("OPopupTitle", Popups);

@@ -19,7 +19,7 @@ public class PluginJobTests : SceneTest
 		Assert.True(Logged("Initialize your datastore first"));
 
 		Run("send OGDatastoreSample InitDatastore");
-		Assert.True(Logged("Current OG.db.dbDsVersion=[ ") && !Logged("Current OG.db.dbDsVersion=[ 0 ]"));
+		Assert.True(Logged("Current OG.db.dbDsVersion=[ 1 ]"));
 		Run("send OGDatastoreSample ModifyData");
 		Assert.True(Logged("anIntVariable = [ 1 ]"));
 		Run("send OGDatastoreSample OnEnter_ResultScreen");

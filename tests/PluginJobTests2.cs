@@ -194,6 +194,7 @@ public class PluginJobTests2 : SceneTest
 
 		Host.RunSeconds(10.5f, 0.05f);
 		Assert.Contains("Label: 50.0 ms (20 fps, lowest: 20)", Host.GuiLines);
+		Assert.Equal("FPS 20.00", hud.text);
 		Assert.True(Logged("OGFpsRecorder :: StopRecording - average 20.0 fps, lowest 20.0 fps"));
 	}
 
@@ -215,6 +216,8 @@ public class PluginJobTests2 : SceneTest
 		var sr = bg.GetComponent<SpriteRenderer>();
 		Assert.Equal((20f, "Popup", 3, 1f), (bg.transform.localScale.x, sr.sortingLayerName, sr.sortingOrder, sr.sprite.bounds.size.x));
 
+		var shot = new Texture2D(1, 1);
+		Assert.True(shot.LoadImage(System.Convert.FromBase64String(OUtil.getBytesForCameraTexture(cam))) && shot.width == 1024);
 		OUtil.saveTexture(new Texture2D(4, 4), "shot.png");
 		Assert.True(File.Exists(Path.Combine(Host.DataPath, "shot.png")));
 	}

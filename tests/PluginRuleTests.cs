@@ -194,6 +194,18 @@ public class PluginRuleTests : SceneTest
 	}
 
 	[Fact]
+	public void CrossSell_NoAdWhenAnAssetFailsToDownloadOrMissesItsHash()
+	{
+		var missing = Game("b", 2);
+		missing.icon.path = Assets + "missing.png";
+		WriteConfig(false, 1, Game("a", 1, "00"), missing);
+		LoadSamples();
+		Assert.True(RunUntil(() => Count("[Download Failed]: ") == 2));
+		Assert.DoesNotContain(OGCrossSellMgr.Instance.apps, a => a.isReady);
+		Assert.False(OGCrossSell.Instance.ShowFullAdIfLongerThan(0));
+	}
+
+	[Fact]
 	public void CrossSell_TouchBesideTheCreativeCloses()
 	{
 		WriteConfig(false, 1, Game("a", 1));

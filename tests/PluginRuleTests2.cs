@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -13,7 +14,7 @@ public class PluginRuleTests2 : SceneTest
 	[Fact]
 	public void RemoteConfig_StoredOverridesDefaultsAndParseFailures()
 	{
-		const string stored = "REMOTE_VER\t7\nRATEUS_ENABLED\tnope\nEXTRA\tx";
+		const string stored = "REMOTE_VER\t7\nRATEUS_ENABLED\tnope\nEXTRA\tx\nDOT\t7.5";
 		PlayerPrefs.SetString("REMOTE_CONFIG", stored);
 		Host.Platform = RuntimePlatform.Android;
 		LoadSamples();
@@ -26,6 +27,10 @@ public class PluginRuleTests2 : SceneTest
 		Assert.StartsWith("https://play.google.com/", rc.getString("RATEUS_URL_ANDROID"));
 		Assert.Equal((4, 2.5f, true), (rc.getInt("RATEUS_ENABLED", 4), rc.getFloat("EXTRA", 2.5f), rc.getBool("EXTRA", true)));
 		Assert.Equal((0f, false), (rc.getFloat("EXTRA"), rc.getBool("EXTRA")));
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Assert.Equal(7.5f, rc.getFloat("DOT")); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(5, Count(EditorCrash));
 		Assert.Equal((9, 0, 0f, false), (rc.getInt("MISSING", 9), rc.getInt("MISSING"), rc.getFloat("MISSING"), rc.getBool("MISSING")));
 		Assert.Equal(("d", ""), (rc.getString("MISSING", "d"), rc.getString("MISSING")));
@@ -44,7 +49,12 @@ public class PluginRuleTests2 : SceneTest
 		Assert.Equal(("9", ""), ((string)d["A"], (string)d["D"]));
 		Assert.True(Logged("TSVReader :: B is invalid.") && Logged("TSVReader :: C\t2\t3 is invalid."));
 
-		var t = TSVReader.ParseToDictWithType("on\ttrue\tbool\nn\t-3\tint\nf\t1.5\tfloat\ns\t7\tstring");
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Hashtable t;
+		try { t = TSVReader.ParseToDictWithType("on\ttrue\tbool\nn\t-3\tint\nf\t1.5\tfloat\ns\t7\tstring\nB\t1\n"); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(4, t.Count);
 		Assert.Equal<object>(true, t["on"]);
 		Assert.Equal<object>(-3, t["n"]);
 		Assert.Equal<object>(1.5f, t["f"]);
@@ -178,6 +188,17 @@ public class PluginRuleTests2 : SceneTest
 	}
 
 	static float RateUsY => Find("RateUs").transform.position.y;
+
+	[Fact]
+	public void RateUs_FiveStarsOnAnIPhoneOpenTheIOSStore()
+	{
+		Host.Platform = RuntimePlatform.IPhonePlayer;
+		LoadSamples();
+		ShowPrompt();
+		Run("tapat 1.6 -4");
+		Host.RunSeconds(2f);
+		Assert.Equal(new[] { Get<OGeniusRateUs>().RATEUS_URL_IOS }, Host.OpenedUrls);
+	}
 
 	[Fact]
 	public void RateUs_PressReleasedOffTheStarsRatesNothingAndStillHides()
