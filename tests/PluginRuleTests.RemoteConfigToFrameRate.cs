@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class PluginRuleTests2 : SceneTest
+public partial class PluginRuleTests : SceneTest
 {
 	const string EditorCrash = "OFlurryHandler:: Flurry Analytics does not run in Editor.";
 	static string[] GuiButtons() => Host.GuiLines.Where(l => l.StartsWith("Button: ")).ToArray();

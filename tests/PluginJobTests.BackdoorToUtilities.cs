@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class PluginJobTests2 : SceneTest
+public partial class PluginJobTests : SceneTest
 {
 	static string[] GuiButtons() => Host.GuiLines.Where(l => l.StartsWith("Button: ")).ToArray();
 	static float RateUsY => Find("RateUs").transform.position.y;

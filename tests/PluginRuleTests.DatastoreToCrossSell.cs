@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class PluginRuleTests : SceneTest
+public partial class PluginRuleTests : SceneTest
 {
 	const string Assets = OgServer.Url + "/Games/Live/CrossSell/tough2/";
 

@@ -6,7 +6,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-public class PluginJobTests : SceneTest
+public partial class PluginJobTests : SceneTest
 {
 	static string DataFile(string name) => Path.Combine(Host.DataPath, name);
 	static string Text(string name) => Find(name).GetComponentInChildren<Text>().text;
