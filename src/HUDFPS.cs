@@ -13,7 +13,7 @@ public class HUDFPS : MonoBehaviour
 	// Left time for current interval
 	private int currFPSCount;
 	private int currFPSCounter;
-	private float[] n = new float[3];
+	private float[] readings = new float[3];
 	private float totalFPS;
 	private float aveFPS;
 	private int nFPS = 3;
@@ -70,27 +70,27 @@ public class HUDFPS : MonoBehaviour
 			currFPSCount ++;
 			
 			// The text stays "FPS" until three interval readings exist.
-			if (currFPSCount == 3)
+			if (currFPSCount == nFPS)
 			{
 				aveFPS = totalFPS/nFPS;
 				string format = "FPS " + aveFPS.ToString("F2");
 				GetComponent<GUIText>().text = format;
 			}
-			if (currFPSCount > 3)
+			if (currFPSCount > nFPS)
 			{
-				// Rolling mean over three readings drops n[0] and adds the newest, e.g. (3*30 - 20
-				// + 40)/3 = 36.67.
-				aveFPS =(aveFPS*3 - n[0] + fpsBuffers)/nFPS;
+				// Rolling mean over three readings drops readings[0] and adds the newest, e.g.
+				// (3*30 - 20 + 40)/3 = 36.67.
+				aveFPS =(aveFPS*nFPS - readings[0] + fpsBuffers)/nFPS;
 				for(int i=0; i< nFPS-1;i++)
 				{
-					n[i] = n[i+1];
+					readings[i] = readings[i+1];
 				}
 				string format = "FPS " + aveFPS.ToString("F2");
 				GetComponent<GUIText>().text = format;
 			}
 			// The newest reading goes last: into the next free slot, then into the one the shift
 			// above emptied.
-			n[currFPSCounter] = fpsBuffers;
+			readings[currFPSCounter] = fpsBuffers;
 			if(currFPSCounter < nFPS-1)
 				currFPSCounter++;
 		}

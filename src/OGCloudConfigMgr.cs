@@ -226,9 +226,9 @@ public class OGCloudConfigMgr : Singleton<OGCloudConfigMgr>
 
         if (File.Exists(m_json_cc_path))
         {
-            DateTime lasteWriteTime = File.GetLastWriteTime(m_json_cc_path);
+            DateTime lastWriteTime = File.GetLastWriteTime(m_json_cc_path);
 
-            if (DateTime.Now >= lasteWriteTime.AddHours(expiredHours))
+            if (DateTime.Now >= lastWriteTime.AddHours(expiredHours))
                 downloadCfgFromWebAsync(m_cc_src);
         }
         else

@@ -10,7 +10,7 @@ public class TSVReader : MonoBehaviour
 	/// </summary>
 	public static Hashtable ParseToDict(string text)
 	{
-		Hashtable dter = new Hashtable();
+		Hashtable dict = new Hashtable();
 		string[] lines = text.Split('\n');
 
 		for (int i=0; i<lines.Length; i++)
@@ -18,10 +18,10 @@ public class TSVReader : MonoBehaviour
 			string[] splits = lines[i].Split('\t');
 			if (splits.Length == 2)
 			{
-				if (dter.ContainsKey(splits[0]))
-					dter[splits[0]] = splits[1];
+				if (dict.ContainsKey(splits[0]))
+					dict[splits[0]] = splits[1];
 				else
-					dter.Add(splits[0], splits[1]);
+					dict.Add(splits[0], splits[1]);
 			}
 			else
 			{
@@ -29,12 +29,12 @@ public class TSVReader : MonoBehaviour
 			}
 		}
 		
-		return dter;
+		return dict;
 	}
 	
 	public static Hashtable ParseToDictWithType(string text)
 	{
-		Hashtable dter = new Hashtable();
+		Hashtable dict = new Hashtable();
 		string[] lines = text.Split('\n');
 		
 		for (int i=0; i<lines.Length; i++)
@@ -52,21 +52,21 @@ public class TSVReader : MonoBehaviour
 			string type = splits[2];
 			if (type == "bool")
 			{
-				dter.Add(splits[0], System.Boolean.Parse(splits[1]));
+				dict.Add(splits[0], System.Boolean.Parse(splits[1]));
 			}
 			else if (type == "int")
 			{
-				dter.Add(splits[0], int.Parse(splits[1]));
+				dict.Add(splits[0], int.Parse(splits[1]));
 			}
 			else if (type == "float")
 			{
-				dter.Add(splits[0], float.Parse(splits[1], System.Globalization.CultureInfo.InvariantCulture));
+				dict.Add(splits[0], float.Parse(splits[1], System.Globalization.CultureInfo.InvariantCulture));
 			}
 			else
-				dter.Add(splits[0], splits[1]);
+				dict.Add(splits[0], splits[1]);
 		}
 		
-		return dter;
+		return dict;
 	}
 	
 	

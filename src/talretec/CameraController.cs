@@ -52,8 +52,8 @@ namespace talretec{
 		{
 			// Moves to 2 units above the seat. The position is read once at the start, so later
 			// seat movement is not tracked.
-			LTDescr tween1 = LeanTween.move(gameObject, new Vector2(seat.position.x, seat.position.y+2), time);
-			tween1.tweenType = LeanTweenType.easeInOutQuad;
+			LTDescr tween = LeanTween.move(gameObject, new Vector2(seat.position.x, seat.position.y+2), time);
+			tween.tweenType = LeanTweenType.easeInOutQuad;
 
 			yield return new WaitForSeconds(time);
 
@@ -61,7 +61,7 @@ namespace talretec{
 
 			// The tween is cancelled after Reset in case it has not fully finished by the time the
 			// wait ends.
-			LeanTween.cancel(gameObject, tween1.id);
+			LeanTween.cancel(gameObject, tween.id);
 		}
 
 		void LateUpdate()

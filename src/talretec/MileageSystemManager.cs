@@ -76,14 +76,14 @@ namespace talretec{
 		/// Returns false at the last item because the clamp keeps the index the same. With 5 items
 		/// and current 4, nNextIndex is also 4.
 		/// </summary>
-		public bool CanUnlockNext(int current, float m_fScore)
+		public bool CanUnlockNext(int current, float score)
 		{
 			int nNextIndex = Mathf.Clamp((current + 1), 0, m_shopItem.Length-1);
 
 			if(nNextIndex == current)
 				return false;
 
-			return (m_shopItem[nNextIndex].m_fMileageRequired <= m_fScore)?true:false;
+			return m_shopItem[nNextIndex].m_fMileageRequired <= score;
 		}
 
 		/// <summary>
@@ -178,16 +178,16 @@ namespace talretec{
 		/// </summary>
 		private void SaveShop()
 		{
-			string name = "";
+			string unlockables = "";
 			for(int i = 0; i < m_shopItem.Length; ++i)
 			{
-				name += "" + i + "_" + m_shopItem[i].m_bIsLocked + " ";
+				unlockables += "" + i + "_" + m_shopItem[i].m_bIsLocked + " ";
 			}
 
-			Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_UNLOCKABLES = name;
+			Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_UNLOCKABLES = unlockables;
 			Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_LASTUSED = m_nCharIndex;
 			
-			Debug.Log (name);
+			Debug.Log (unlockables);
 
 		}
 
@@ -196,29 +196,29 @@ namespace talretec{
 
 			// When nothing is saved yet, the current lock flags are written out first, so a first
 			// run keeps the flags set on the items.
-			string name = Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_UNLOCKABLES;
+			string unlockables = Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_UNLOCKABLES;
 
-			if(name == string.Empty)
+			if(unlockables == string.Empty)
 			{
 				for(int i = 0; i < m_shopItem.Length; ++i)
 				{
-					name += "" + i + "_" + m_shopItem[i].m_bIsLocked + " ";
+					unlockables += "" + i + "_" + m_shopItem[i].m_bIsLocked + " ";
 				}
-				Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_UNLOCKABLES = name;
+				Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_UNLOCKABLES = unlockables;
 
-				Debug.Log("toLoad: "+name);
+				Debug.Log("toLoad: "+unlockables);
 			}
 
-			string[] names = name.Split(' ');
+			string[] entries = unlockables.Split(' ');
 
 			// Length-1 skips the empty piece after the trailing space. Entries are matched to
 			// items by position, and the index prefix is ignored.
-			for(int i = 0; i < names.Length-1; ++i)
+			for(int i = 0; i < entries.Length-1; ++i)
 			{
 
 				// bool.Parse throws if an entry is not "True" or "False".
-				m_shopItem[i].m_bIsLocked = bool.Parse(names[i].Split('_')[1]);
-				Debug.Log("chunk: "+names[i]+" is unlocked? "+m_shopItem[i].m_bIsLocked);
+				m_shopItem[i].m_bIsLocked = bool.Parse(entries[i].Split('_')[1]);
+				Debug.Log("chunk: "+entries[i]+" is unlocked? "+m_shopItem[i].m_bIsLocked);
 
 			}
 		}

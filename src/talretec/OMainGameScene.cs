@@ -164,8 +164,8 @@ namespace talretec
             {
                 // The share text embeds the current m_nGameScore, e.g. a score of 120 gives "Beat
                 // my distance of 120 ...".
-                string Prompt_ForSocialiaze_Z = string.Format("Keep Calm and Unicycle On! Beat my distance of {0} in One Wheel! #RentelorStudio", Singleton<LevelManager>.Instance.m_nGameScore);
-                Singleton<OGNativeShare>.Instance.TakeScreenshotAndShare(Prompt_ForSocialiaze_Z, "http://r.yoz.io/wB.c.k");
+                string shareMessage = string.Format("Keep Calm and Unicycle On! Beat my distance of {0} in One Wheel! #RentelorStudio", Singleton<LevelManager>.Instance.m_nGameScore);
+                Singleton<OGNativeShare>.Instance.TakeScreenshotAndShare(shareMessage, "http://r.yoz.io/wB.c.k");
                 Singleton<OGAnalytics>.Instance.TagEventOnlyOnce("Result Shared");
             }
 

@@ -141,9 +141,9 @@ namespace talretec
 		/// slides the result buttons into place. When isDummy is set, the marker is parked off
 		/// screen and put back at the end, and no UI is shown.
 		/// </summary>
-		IEnumerator Enum_PlayDeathAnimation(float time, float time2, bool isDummy = false) {
+		IEnumerator Enum_PlayDeathAnimation(float time, float buttonsTime, bool isDummy = false) {
 			
-			var bezierPos = m_goDottedLineRef.transform.position;
+			var markerPosition = m_goDottedLineRef.transform.position;
 
 			if(isDummy){
 				m_goDottedLineRef.transform.position = new Vector3(-999f, -999f, -999f);
@@ -182,13 +182,12 @@ namespace talretec
 
 				// Every button starts from this shared local point and then tweens out to its own
 				// anchor transform.
-				Vector2 posHmm = new Vector2(1.39f, 5.67f);
-				Transform transform = m_btnHome.transform;
-				m_btnRateUs.transform.localPosition = posHmm;
+				Vector2 buttonStartPosition = new Vector2(1.39f, 5.67f);
+				m_btnRateUs.transform.localPosition = buttonStartPosition;
 
-				m_btnShare.transform.localPosition = posHmm;
+				m_btnShare.transform.localPosition = buttonStartPosition;
 
-				transform.localPosition = posHmm;
+				m_btnHome.transform.localPosition = buttonStartPosition;
 				m_btnShare.gameObject.SetActive(true);
 				m_btnRateUs.gameObject.SetActive(true);
 
@@ -199,15 +198,15 @@ namespace talretec
 				m_btnHome.gameObject.GetComponent<SpriteRenderer>().color = new Color(255f, 255f, 255f, 0f);
 				m_btnRateUs.gameObject.GetComponent<SpriteRenderer>().color = new Color(255f, 255f, 255f, 0f);
 				m_btnShare.gameObject.GetComponent<SpriteRenderer>().color = new Color(255f, 255f, 255f, 0f);
-				LTDescr tweenD = LeanTween.alpha(m_btnHome.gameObject, 1.0f, time2).setEase(LeanTweenType.easeInOutQuad);
-				LTDescr tweenE = LeanTween.alpha(m_btnRateUs.gameObject, 1.0f, time2).setEase(LeanTweenType.easeInOutQuad);
-				LTDescr tweenF = LeanTween.alpha(m_btnShare.gameObject, 1.0f, time2).setEase(LeanTweenType.easeInOutQuad);	
+				LTDescr tweenD = LeanTween.alpha(m_btnHome.gameObject, 1.0f, buttonsTime).setEase(LeanTweenType.easeInOutQuad);
+				LTDescr tweenE = LeanTween.alpha(m_btnRateUs.gameObject, 1.0f, buttonsTime).setEase(LeanTweenType.easeInOutQuad);
+				LTDescr tweenF = LeanTween.alpha(m_btnShare.gameObject, 1.0f, buttonsTime).setEase(LeanTweenType.easeInOutQuad);	
 				// Button components are turned off while the tweens are created and turned back on
 				// right after, in the same frame.
 				m_btnHome.enabled = m_btnRateUs.enabled = m_btnShare.enabled = false;
-	    		LTDescr tweenA = LeanTween.moveLocal(m_btnShare.gameObject, m_tShare.localPosition, time2);
-	    		LTDescr tweenB = LeanTween.moveLocal(m_btnRateUs.gameObject, m_tRateus.localPosition, time2);
-				LTDescr tweenC = LeanTween.moveLocal(m_btnHome.gameObject, m_tHome.localPosition, time2);
+	    		LTDescr tweenA = LeanTween.moveLocal(m_btnShare.gameObject, m_tShare.localPosition, buttonsTime);
+	    		LTDescr tweenB = LeanTween.moveLocal(m_btnRateUs.gameObject, m_tRateus.localPosition, buttonsTime);
+				LTDescr tweenC = LeanTween.moveLocal(m_btnHome.gameObject, m_tHome.localPosition, buttonsTime);
 				tweenA.setEase(LeanTweenType.easeInOutQuad);	
 				tweenB.setEase(LeanTweenType.easeInOutQuad);
 				tweenC.setEase(LeanTweenType.easeInOutQuad);	
@@ -225,8 +224,8 @@ namespace talretec
 
 				var originalColor = m_labelBest.gameObject.GetComponent<Renderer>().material.color;
 				m_labelBest.gameObject.GetComponent<Renderer>().material.color = new Color(originalColor.r, originalColor.g, originalColor.b, 0f);
-				LTDescr tweenG = LeanTween.alpha(m_labelBest.gameObject, 1.0f, time2).setEase(LeanTweenType.easeInOutQuad);
-				LTDescr tweenH = LeanTween.moveLocal(m_labelBest.gameObject, m_tBest.localPosition, time2);
+				LTDescr tweenG = LeanTween.alpha(m_labelBest.gameObject, 1.0f, buttonsTime).setEase(LeanTweenType.easeInOutQuad);
+				LTDescr tweenH = LeanTween.moveLocal(m_labelBest.gameObject, m_tBest.localPosition, buttonsTime);
 
 				tweenG.setEase(LeanTweenType.easeInOutQuad);
 				tweenH.setEase(LeanTweenType.easeInOutQuad);
@@ -249,11 +248,11 @@ namespace talretec
 
 					LTDescr tweenI = null;
 					if (itemUnlocked != null){
-						tweenI = LeanTween.alpha(m_btnUnlockable.gameObject, 1.0f, time2).setEase(LeanTweenType.easeInOutQuad);
+						tweenI = LeanTween.alpha(m_btnUnlockable.gameObject, 1.0f, buttonsTime).setEase(LeanTweenType.easeInOutQuad);
 					}else{
-						tweenI = LeanTween.alpha(m_btnUnlockable.gameObject, 0.4f, time2).setEase(LeanTweenType.easeInOutQuad);
+						tweenI = LeanTween.alpha(m_btnUnlockable.gameObject, 0.4f, buttonsTime).setEase(LeanTweenType.easeInOutQuad);
 					}
-		    		LTDescr tweenJ = LeanTween.moveLocal(m_btnUnlockable.gameObject, m_tUnlockable.localPosition, time2);
+		    		LTDescr tweenJ = LeanTween.moveLocal(m_btnUnlockable.gameObject, m_tUnlockable.localPosition, buttonsTime);
 					if (itemUnlocked != null){
 						Singleton<OAudioMgr>.Instance.PlaySFX(m_audioUnlocked, false);
 						Singleton<OAudioMgr>.Instance.SetVolume(m_audioUnlocked, 1.5f);
@@ -265,7 +264,7 @@ namespace talretec
 
 					// The coroutine waits for the unlock tweens to finish only when the unlock
 					// button is shown.
-					yield return new WaitForSeconds(time2);	
+					yield return new WaitForSeconds(buttonsTime);	
 				}else{
 					Debug.Log ("Nothing to unlock!");
 				}
@@ -273,7 +272,7 @@ namespace talretec
 			}
 
 			if (isDummy){
-				m_goDottedLineRef.transform.position = bezierPos; 
+				m_goDottedLineRef.transform.position = markerPosition; 
 			}
 
 		}
