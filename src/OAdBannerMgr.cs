@@ -89,7 +89,6 @@ public class OAdBannerMgr : Singleton<OAdBannerMgr>
 
 	public bool ToFakeAd()
 	{
-		int clickCount = -1;
 		// The choice is cleared first, so a false result also makes the next ShowAd search afresh.
 		// For example, a stored count of 2 returns true and a count of 3 returns false.
 		m_NextShowAd = OAD_BANNER_TYPE.NONE;
@@ -100,7 +99,6 @@ public class OAdBannerMgr : Singleton<OAdBannerMgr>
 			if(value < m_MaxClickCountInmobi)
 			{
 				m_NextShowAd = OAD_BANNER_TYPE.INMOBI;
-				clickCount = value;
 			}
 		}
 

@@ -10,7 +10,7 @@ public class OGBackdoorMgr : Singleton<OGBackdoorMgr>
         if (isPassed)
         {
             // display back door
-            GameObject frag = Instantiate(Resources.Load("Prefabs/BackdoorCanvas")) as GameObject;
+            Instantiate(Resources.Load("Prefabs/BackdoorCanvas"));
         }
         else
         {

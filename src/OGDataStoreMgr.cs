@@ -34,8 +34,7 @@ public class OGDataStoreMgr : Singleton<OGDataStoreMgr> {
 			}
 		}
 		if (dict == null) {
-			var instance = new T (); // Create an instance of T
-			var model = instance as IOGDataModel;
+			var model = new T () as IOGDataModel;
 			if (model != null) {
 				dict = model.toHashTable ();
 				//save

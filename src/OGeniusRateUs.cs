@@ -77,7 +77,7 @@ public class OGeniusRateUs : MonoBehaviour {
 			// lights each "RateUsStar" it crosses. The ray stops 0.5 units short of the hand's x.
 			StartingPoint = m_RateUsStars[0].gameObject.transform.position;
 			EndingPoint = m_objectHand.transform.position;
-			StarRay = Physics2D.RaycastAll((Vector2)StartingPoint, Vector2.right, Vector3.Distance(new Vector3(StartingPoint.x,0,0), new Vector3(m_objectHand.transform.position.x - 0.5f,0,0)));
+			StarRay = Physics2D.RaycastAll(StartingPoint, Vector2.right, Vector3.Distance(new Vector3(StartingPoint.x,0,0), new Vector3(m_objectHand.transform.position.x - 0.5f,0,0)));
 			
 			
 			
@@ -106,7 +106,7 @@ public class OGeniusRateUs : MonoBehaviour {
 				EndingPoint = OInputMgr.Instance.getTouchPos();
 				// Only the horizontal distance between the first star and the touch sets the ray
 				// length.
-				StarRay = Physics2D.RaycastAll((Vector2)StartingPoint, Vector2.right, Vector3.Distance(new Vector3(StartingPoint.x,0,0), new Vector3(EndingPoint.x,0,0)));
+				StarRay = Physics2D.RaycastAll(StartingPoint, Vector2.right, Vector3.Distance(new Vector3(StartingPoint.x,0,0), new Vector3(EndingPoint.x,0,0)));
 				
 				
 				for(int i = 0; i < m_RateUsStars.Length; i++)

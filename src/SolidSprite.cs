@@ -40,9 +40,9 @@ public class SolidSprite : MonoBehaviour
 				// Pixels per unit equals texWidth, so the sprite is one world unit wide with a
 				// centred pivot.
 				_sprite = Sprite.Create(texture, 
-				                        new Rect(0.0f, 0.0f, (float)texWidth, (float)texWidth),
+				                        new Rect(0.0f, 0.0f, texWidth, texWidth),
 				                        new Vector2(0.5f, 0.5f), 
-				                        (float)texWidth);
+				                        texWidth);
 			}
 			return _sprite;
 		}

@@ -123,7 +123,7 @@ namespace talretec
 		/// </summary>
 		public void SpawnDiff(ChunkDifficulties start, ChunkDifficulties end) {
 			MakeNewSeed ();
-			int nRand = (int)Random.Range ((int)start, ((int)end + 1));
+			int nRand = Random.Range ((int)start, ((int)end + 1));
 			if (m_chunkLastSpawned == null) {
 				m_chunkLastSpawned = Singleton<OObjectMgr>.Instance.Spawn2D (m_sFolderName + m_goChunks [0].name, Vector2.zero).GetComponent<R9_Chunk> ();
 			} else {
@@ -139,7 +139,6 @@ namespace talretec
 
 
         public void Spawn(){
-	        R9_Chunk prev_chunk = m_chunkLastSpawned;
 			float score = Singleton<OGDatastore>.Instance.gameDb.ROUND9_GAME_BEST_SCORE;
 
 			// The first m_diffLevels.Length spawns follow the designer's list. After that any

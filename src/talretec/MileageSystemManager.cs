@@ -108,10 +108,8 @@ namespace talretec{
 					m_shopItem[i].m_bIsLocked = false;
 					unlockedShop = m_shopItem[i];
 
-					int charactersUnlocked = i;
-
 					Dictionary<string, string> dict = new Dictionary<string, string>();
-					dict.Add("unlockedCharacterIndex", System.Convert.ToString(charactersUnlocked));
+					dict.Add("unlockedCharacterIndex", System.Convert.ToString(i));
 
 					OG.analyticsDb.playerAttributes.charactersUnlocked += 1;
 
