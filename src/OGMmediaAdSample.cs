@@ -21,7 +21,7 @@ public class OGMmediaAdSample : MonoBehaviour {
             OGConstant.MMediaAdAndroidRectangleApId,
             OGConstant.MMediaAdAndroidInterstitialApId,
             false,
-            45 // Seconds
+            OGConstant.MMediaBannerAutoRefreshIntervalInSeconds
             );
 
         // register event handlers, once however often Init is pressed

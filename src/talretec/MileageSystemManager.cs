@@ -113,7 +113,7 @@ namespace talretec{
 
 					OG.analyticsDb.playerAttributes.charactersUnlocked += 1;
 
-					Singleton<OGAnalytics>.Instance.TagEvent("Character Unlocked",dict, true);
+					Singleton<OGAnalytics>.Instance.TagEvent(OGConstant.EventCharacterUnlocked,dict, true);
 
 					// The whole shop is saved again for each item unlocked in the same run.
 					SaveShop();

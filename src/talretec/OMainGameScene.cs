@@ -120,9 +120,9 @@ namespace talretec
 
             if (button.m_buttonId == "btn_rateus")
             {
-                Singleton<OGNativeAppStore>.Instance.OpenDeviceAppStore("YOUR_APPLE_APP_ID", "com.rentelor.unicycle");
+                Singleton<OGNativeAppStore>.Instance.OpenDeviceAppStore("YOUR_APPLE_APP_ID", OGConstant.AndroidPackageName);
 
-                Singleton<OGAnalytics>.Instance.TagEventOnlyOnce("Rated Us");
+                Singleton<OGAnalytics>.Instance.TagEventOnlyOnce(OGConstant.EventRatedUs);
             }
             // An inactive unlock button can still reach this handler, so the return stops an
             // unlock and restart from a hidden button.
@@ -164,9 +164,9 @@ namespace talretec
             {
                 // The share text embeds the current m_nGameScore, e.g. a score of 120 gives "Beat
                 // my distance of 120 ...".
-                string shareMessage = string.Format("Keep Calm and Unicycle On! Beat my distance of {0} in One Wheel! #RentelorStudio", Singleton<LevelManager>.Instance.m_nGameScore);
-                Singleton<OGNativeShare>.Instance.TakeScreenshotAndShare(shareMessage, "http://r.yoz.io/wB.c.k");
-                Singleton<OGAnalytics>.Instance.TagEventOnlyOnce("Result Shared");
+                string shareMessage = string.Format(OGConstant.SocialShareMsg, Singleton<LevelManager>.Instance.m_nGameScore);
+                Singleton<OGNativeShare>.Instance.TakeScreenshotAndShare(shareMessage, OGConstant.SocialShareLink);
+                Singleton<OGAnalytics>.Instance.TagEventOnlyOnce(OGConstant.EventResultShared);
             }
 
 
@@ -174,7 +174,7 @@ namespace talretec
             if (button.m_buttonId == "btn_Retry")
             {
                 OG.analyticsDb.playerAttributes.retries++;
-                Singleton<OGAnalytics>.Instance.TagScreen("In Game");
+                Singleton<OGAnalytics>.Instance.TagScreen(OGConstant.ScreenInGame);
 
                 Singleton<MileageSystemManager>.Instance.Reset();
                 Singleton<LevelManager>.Instance.m_goScore.SetActive(true);
@@ -207,7 +207,7 @@ namespace talretec
             if (button.m_buttonId == "btn_home")
             {
 
-                Singleton<OGAnalytics>.Instance.TagScreen("Home");
+                Singleton<OGAnalytics>.Instance.TagScreen(OGConstant.ScreenHome);
 
                 Singleton<OGRoot>.Instance.OnEnter_HomeScreen();
 

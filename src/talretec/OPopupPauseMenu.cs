@@ -44,7 +44,7 @@ namespace talretec
             if (button.m_buttonId == "btn_Retry")
             {
                 OG.analyticsDb.playerAttributes.retries++;
-                Singleton<OGAnalytics>.Instance.TagScreen("In Game");
+                Singleton<OGAnalytics>.Instance.TagScreen(OGConstant.ScreenInGame);
                 Singleton<LevelManager>.Instance.m_goScore.SetActive(true);
 
                 OMainGameScene.Instance.Reset();
@@ -72,7 +72,7 @@ namespace talretec
             }
             if (button.m_buttonId == "btn_home")
             {
-                Singleton<OGAnalytics>.Instance.TagScreen("Home");
+                Singleton<OGAnalytics>.Instance.TagScreen(OGConstant.ScreenHome);
                 Singleton<OGRoot>.Instance.OnEnter_HomeScreen();
                 Singleton<LevelManager>.Instance.m_labelScore.gameObject.SetActive(true);
                 Singleton<OGameMgr>.Instance.HidePopup();

@@ -42,7 +42,7 @@ namespace talretec
         {
             if (button.m_buttonId == "btn_Start")
             {
-                Singleton<OGAnalytics>.Instance.TagScreen("In Game");
+                Singleton<OGAnalytics>.Instance.TagScreen(OGConstant.ScreenInGame);
                 Singleton<LevelManager>.Instance.m_goScore.SetActive(true);
 
                 OMainGameScene.Instance.Reset();

@@ -76,7 +76,7 @@ namespace talretec
 				if (Singleton<CharacterController>.Instance.IsGameOver || Singleton<CharacterController>.Instance.m_bStartScreen){
 					return;
 				}
-                Singleton<OGAnalytics>.Instance.TagScreen("Result");
+                Singleton<OGAnalytics>.Instance.TagScreen(OGConstant.ScreenResult);
                 Singleton<OGRoot>.Instance.ResultScreen_OnEnter();
 		        m_bGameOverPlaying = true;
 				Singleton<OGameMgr>.Instance.SetPaused(false);
@@ -97,13 +97,13 @@ namespace talretec
                 {
                     OG.analyticsDb.playerAttributes.highscore = OG.analyticsDb.gameAttributes.lastScore;
                     OG.analyticsDb.gameAttributes.lastIsNewHighscore = true;
-                    Singleton<OGAnalytics>.Instance.TagEventOnlyOnce("Highscore Reached", Convert.ToString(OG.analyticsDb.playerAttributes.highscoreIntervaled), null, true);
+                    Singleton<OGAnalytics>.Instance.TagEventOnlyOnce(OGConstant.EventHighscoreReached, Convert.ToString(OG.analyticsDb.playerAttributes.highscoreIntervaled), null, true);
                 }
                 else
                 {
                     OG.analyticsDb.gameAttributes.lastIsNewHighscore = false;
                 }
-                Singleton<OGAnalytics>.Instance.TagEvent("Game Ended", null, true);
+                Singleton<OGAnalytics>.Instance.TagEvent(OGConstant.EventGameEnded, null, true);
 				// The score must be set before SetScore and before the coroutine starts, because
 				// both read m_nGameScore.
 				Singleton<LevelManager>.Instance.m_nGameScore = score;
